@@ -113,17 +113,17 @@ public class GameSoundManager : Singleton<GameSoundManager>
 				if (SceneManager.GetActiveScene().name == "MapRegist") {
 					ObscuredInt key = Singleton<User>.Instance.GetChoiceMyNumber ();
 
-					if (Singleton<User>.Instance.GetUserTempMapType(key) == Section.Grass) {
+					if ((Section)(int)Singleton<User>.Instance.GetUserTempMapType(key) == Section.Grass) {
 						_stageBGM = _grassBGM;
-					} else if (Singleton<User>.Instance.GetUserTempMapType(key) == Section.Desert) {
+					} else if ((Section)(int)Singleton<User>.Instance.GetUserTempMapType(key) == Section.Desert) {
 						_stageBGM = _desertBGM;
-					} else if (Singleton<User>.Instance.GetUserTempMapType(key) == Section.Jungle) {
+					} else if ((Section)(int)Singleton<User>.Instance.GetUserTempMapType(key) == Section.Jungle) {
 						_stageBGM = _jungleBGM;
-					} else if (Singleton<User>.Instance.GetUserTempMapType(key) == Section.Lava) {
+					} else if ((Section)(int)Singleton<User>.Instance.GetUserTempMapType(key) == Section.Lava) {
 						_stageBGM = _lavaBGM;
-					} else if (Singleton<User>.Instance.GetUserTempMapType(key) == Section.Ice) {
+					} else if ((Section)(int)Singleton<User>.Instance.GetUserTempMapType(key) == Section.Ice) {
 						_stageBGM = _iceBGM;
-					} else if (Singleton<User>.Instance.GetUserTempMapType(key) == Section.Chaos) {
+					} else if ((Section)(int)Singleton<User>.Instance.GetUserTempMapType(key) == Section.Chaos) {
 						_stageBGM = _chaosBGM;
 					}
 				}else if(SceneManager.GetActiveScene().name == "MapPlay"){
@@ -131,17 +131,17 @@ public class GameSoundManager : Singleton<GameSoundManager>
 					// randomly chosen map's type is used.
 					if(Singleton<Manager>.Instance.GetBlackholeFriend())
 					{
-						if (Singleton<User>.Instance.GetFriendMapType() == Section.Grass) {
+						if ((Section)(int)Singleton<User>.Instance.GetFriendMapType() == Section.Grass) {
 							_stageBGM = _grassBGM;
-						} else if (Singleton<User>.Instance.GetFriendMapType() == Section.Desert) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetFriendMapType() == Section.Desert) {
 							_stageBGM = _desertBGM;
-						} else if (Singleton<User>.Instance.GetFriendMapType() == Section.Jungle) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetFriendMapType() == Section.Jungle) {
 							_stageBGM = _jungleBGM;
-						} else if (Singleton<User>.Instance.GetFriendMapType() == Section.Lava) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetFriendMapType() == Section.Lava) {
 							_stageBGM = _lavaBGM;
-						} else if (Singleton<User>.Instance.GetFriendMapType() == Section.Ice) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetFriendMapType() == Section.Ice) {
 							_stageBGM = _iceBGM;
-						} else if (Singleton<User>.Instance.GetFriendMapType() == Section.Chaos) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetFriendMapType() == Section.Chaos) {
 							_stageBGM = _chaosBGM;
 						}
 					}
@@ -149,17 +149,17 @@ public class GameSoundManager : Singleton<GameSoundManager>
 					{
 						// The random map type is looked up again for every comparison. If none of
 						// the six sections match, _stageBGM stays null.
-						if (Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Grass) {
+						if ((Section)(int)Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Grass) {
 							_stageBGM = _grassBGM;
-						} else if (Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Desert) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Desert) {
 							_stageBGM = _desertBGM;
-						} else if (Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Jungle) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Jungle) {
 							_stageBGM = _jungleBGM;
-						} else if (Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Lava) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Lava) {
 							_stageBGM = _lavaBGM;
-						} else if (Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Ice) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Ice) {
 							_stageBGM = _iceBGM;
-						} else if (Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Chaos) {
+						} else if ((Section)(int)Singleton<User>.Instance.GetRandomMapType (Singleton<User>.Instance.GetChoiceRandomNumber()) == Section.Chaos) {
 							_stageBGM = _chaosBGM;
 						}
 					}

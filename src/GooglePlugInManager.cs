@@ -7,7 +7,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class GooglePlugInManager : Singleton<GooglePlugInManager>
 {
 	private AndroidJavaObject curActivity;					/* GooglePlugin Android 플러그인 객체 */
-	private ObscuredString DOMAIN = "http://203.0.113.10/";					/* 서버 도메인 정보 */
+	private ObscuredString DOMAIN = SecureManager.ServerAddress;					/* 서버 도메인 정보 */
 	private bool _isInit;											/* IsInit 성공시 true */
 	
 	/* Log 정보 */
@@ -27,7 +27,7 @@ public class GooglePlugInManager : Singleton<GooglePlugInManager>
 	void Start()
 	{
 		// 구글 마켓 번들인 경우 인앱 구매 처리
-		if(Singleton<AppInfomation>.Instance.os == Common.OSType.Android && Singleton<AppInfomation>.Instance.market == Common.MarketType.GooglePlay)
+		if(Singleton<AppInfomation>.Instance.os == OS.Android && Singleton<AppInfomation>.Instance.market == Market.GOOGLE)
 		{
 			DontDestroyOnLoad(this);
 

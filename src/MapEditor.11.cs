@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.U2D;
 using UnityEngine.UI;
 
-using SimpleFileBrowser;
 using Random = UnityEngine.Random;
 
 public partial class MapEditor : Singleton<MapEditor>

@@ -15,9 +15,9 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
 
     private ObscuredInt connectRetry = 0;
 
-    private ObscuredString DOMAIN = "http://game-server.example/";                     // Server Domain을 나타내는 variable
-    private ObscuredString IP1 = "http://203.0.113.10/";
-    private ObscuredString IP2 = "http://203.0.113.11/";
+    private ObscuredString DOMAIN = SecureManager.ServerAddress;                     // Server Domain을 나타내는 variable
+    private ObscuredString IP1 = SecureManager.ServerAddress;
+    private ObscuredString IP2 = SecureManager.ServerAddress;
     private ObscuredString uploadfileDomain = "thumbna1li/imgProcess.php";              // 업로드 할떄 쓸 Domain 나타내는 variable
     private ObscuredString downLoadfileDomain = "thumbna1li/uploads/";                  // 다운로드 할떄 쓸 Domain 나타내는 variable
 

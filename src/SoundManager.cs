@@ -110,6 +110,11 @@ public class SoundManager : Singleton<SoundManager>
         }
     }
 
+	// No clip: the music fades out.
+	public void BGMPlay() { BGMPlay((AudioClip)null); }
+
+	public void BGMPlay(string path) { BGMPlay(Resources.Load<AudioClip>(path)); }
+
 	public void PlayOneShotFX(AudioClip clip) //Fx 한번 재생
     {
 		if(soundFX)

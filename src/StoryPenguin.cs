@@ -291,6 +291,19 @@ public class StoryPenguin : Character
         StartCoroutine("Attack");
     }
 
+    /// <summary>
+    /// Sinks the penguin through the water tile, its collider already off. Idle starts one each
+    /// frame on water, so the fall speeds up until the penguin is below 0 and hidden.
+    /// </summary>
+    IEnumerator Drop(float speed)
+    {
+        while (true)
+        {
+            _transform.position += Vector3.down * speed * Time.deltaTime;
+            yield return null;
+        }
+    }
+
     public void StopAttack()
     {
         anim.CrossFade("Idle", 0.1f);

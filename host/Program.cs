@@ -1,0 +1,43 @@
+// The start: does the engine's part. Registers a builder per scene, loads SCENE and runs the frame loop.
+using System;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+public class SceneAttribute : Attribute
+{
+    public readonly string Name;
+    public SceneAttribute(string name) { Name = name; }
+}
+
+public static partial class Scenes
+{
+    // Registers every method marked [Scene("NAME")] as the builder of that scene.
+    public static void RegisterAll()
+    {
+        foreach (var m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            foreach (var a in m.GetCustomAttributes<SceneAttribute>())
+                SceneManager.Register(a.Name, () => m.Invoke(null, null));
+    }
+
+    // Loads the scene and runs the frame loop for that much simulated time.
+    public static void Start(string scene, float seconds)
+    {
+        Engine.Reset();
+        RegisterAll();
+        SceneManager.LoadScene(scene);
+        Engine.Run(seconds);
+    }
+}
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        string scene = args.Length > 0 ? args[0] : "Splash";
+        float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 10f;
+        Scenes.Start(scene, seconds);
+    }
+}

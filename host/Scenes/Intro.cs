@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    // The title with its opening, the planet (lands, black hole, satellite) under a turning camera
+    // rig, and the lobby's windows. Each root wakes once its fields are set, in the order made.
+    [Scene("001_Intro")]
+    static void Intro()
+    {
+        var roots = new List<GameObject>();
+        GameObject Root(string name)
+        {
+            var g = new GameObject(name);
+            g.SetActive(false);
+            roots.Add(g);
+            return g;
+        }
+        GameObject Go(string name, Transform parent, bool active = true)
+        {
+            var g = new GameObject(name, typeof(RectTransform));
+            g.transform.SetParent(parent, false);
+            g.SetActive(active);
+            return g;
+        }
+        T Add<T>(string name, Transform parent) where T : Component { return Go(name, parent).AddComponent<T>(); }
+        Button Btn(string name, Transform parent, UnityAction call, string label = null)
+        {
+            var b = Add<Image>(name, parent).gameObject.AddComponent<Button>();
+            if (call != null) b.onClick.AddListener(call);
+            if (label != null) Add<TextMeshProUGUI>(label, b.transform);
+            return b;
+        }
+        // What the inspector holds: each serialized engine-typed field still unset gets a blank
+        // placeholder under the component (an unsized array 8 of them); canvas groups start clear.
+        object Blank(Type t, string name, Transform parent, bool active)
+        {
+            if (t == typeof(GameObject)) return Go(name, parent, active);
+            if (!typeof(Component).IsAssignableFrom(t)) return Activator.CreateInstance(t);
+            var g = Go(name, parent);
+            if (typeof(Transform).IsAssignableFrom(t)) return g.transform;
+            var c = g.AddComponent(t);
+            if (c is CanvasGroup group) group.alpha = 0;
+            return c;
+        }
+        void Fill(Component c, bool objectsActive = true)
+        {
+            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+                if (f.IsNotSerialized || t.Assembly != typeof(GameObject).Assembly || !typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
+                if (!f.FieldType.IsArray)
+                {
+                    if (f.GetValue(c) == null) f.SetValue(c, Blank(t, f.Name, c.transform, objectsActive));
+                    continue;
+                }
+                var a = (Array)f.GetValue(c) ?? Array.CreateInstance(t, 8);
+                for (int i = 0; i < a.Length; i++)
+                    if (a.GetValue(i) == null) a.SetValue(Blank(t, f.Name + i, c.transform, objectsActive), i);
+                f.SetValue(c, a);
+            }
+        }
+
+        GameObject rig = Root("CameraRig"), world = Root("WorldMap"), ui = Root("IntroManager"),
+            skinRoot = Root("SkinManager"), op = Root("Opening");
+        var intro = ui.AddComponent<IntroManager>();
+        var skin = skinRoot.AddComponent<IntroSkinManager>();
+        var opening = op.AddComponent<Opening>();
+        Fill(Root("IntroSoundManager").AddComponent<IntroSoundManager>());
+
+        // The camera looks at the planet from 5 units; the rig turns around it. MyCamera and the
+        // touch wait for the end of the opening.
+        var touch = rig.AddComponent<TouchEvent>();
+        touch.enabled = false;
+        var cam = new GameObject("Main Camera");
+        cam.transform.SetParent(rig.transform, false);
+        cam.transform.localPosition = new Vector3(0, 0, -5);
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        var myCamera = cam.AddComponent<MyCamera>();
+        myCamera.enabled = false;
+        myCamera._touch = touch;
+        myCamera._camera = cam.transform;
+        myCamera._worldMap = world.transform;
+        myCamera._background = Add<SpriteRenderer>("Sparkle", rig.transform).transform;
+        touch._camera = intro._camera = opening._camera = rig.transform;
+
+        // Touch targets, named and tagged as TouchEvent reads them: a tag names a map.
+        Transform Body(string name, string tag, Vector3 at, float size)
+        {
+            var g = Go(name, world.transform);
+            g.tag = tag;
+            g.transform.localPosition = at;
+            g.AddComponent<BoxCollider>().size = Vector3.one * size;
+            return g.transform;
+        }
+        Body("Planet", "Section", Vector3.zero, 2);
+        string[] lands = { "GrassLand", "DesertLand", "JungleLand", "LavaLand", "IceLand", "FloatingIsle" };
+        for (int i = 0; i < 6; i++) Body(lands[i], "Section", new Vector3(i % 2 - 0.5f, 0.5f - i / 2 * 0.5f, -1.05f), 0.4f);
+        touch._blackhole = Body("BlackHole", "BlackHole", new Vector3(-1.2f, 2, 0), 0.5f);
+        Body("Satellite", "Satellite", new Vector3(1.2f, 2, 0), 0.5f);
+
+        // Stage buttons, children in the order IntroManager reads them.
+        var u = ui.transform;
+        ui.AddComponent<Canvas>();
+        string[] parts = { "Aura", "Open", "Lock", "Easy", "Normal", "Hard", "OutLine", "Number", "Name", "Reward", "RewardText" };
+        Transform[] Stages(string section, int count)
+        {
+            var r = new Transform[count];
+            for (int i = 0; i < count; i++)
+            {
+                r[i] = Btn(section + (i + 1), u, null).transform;
+                for (int k = 0; k < parts.Length; k++)
+                {
+                    var p = Go(parts[k], r[i]);
+                    if (k == 6 || k == 9) p.AddComponent<Image>();
+                    else if (k > 6) p.AddComponent<TextMeshProUGUI>();
+                }
+            }
+            return r;
+        }
+        intro.grassStage = Stages("Grass", 8);
+        intro.desertStage = Stages("Desert", 8);
+        intro.jungleStage = Stages("Jungle", 8);
+        intro.lavaStage = Stages("Lava", 8);
+        intro.iceStage = Stages("Ice", 6);
+        intro.chaosStage = Stages("Chaos", 5);
+
+        // Settings, with the language and recording windows beside it.
+        var setting = Add<Setting>("SettingWindow", u);
+        var s = setting.transform;
+        intro.settingWindow = setting.gameObject;
+        intro.settingBtn = Btn("SettingBtn", u, setting.OpenSetting).transform;
+        Add<Image>("Panel", s);
+        Add<Image>("BackGround", s);
+        Btn("Return", s, setting.OpenSetting);
+        Add<TextMeshProUGUI>("Stage", s);
+        setting._bgmBtn = Btn("BgmBtn", s, setting.BGMSound, "Text").transform;
+        setting._fxBtn = Btn("FxBtn", s, setting.FXSound, "Text").transform;
+        setting._languageBtn = Btn("LanguageBtn", s, setting.LanguageWindow, "Text").transform;
+        setting._recordBtn = Btn("RecordBtn", s, setting.RecordingWindow, "Text").transform;
+        var l = (intro.languageWindow = setting.languageWindow = Go("LanguageWindow", u, false)).transform;
+        Add<Image>("Panel", l);
+        Add<Image>("BackGround", l);
+        string[] countries = { "KoreaBtn", "JapanBtn", "UsaBtn", "ChinaBtn" };
+        for (int i = 0; i < 4; i++)
+        {
+            int code = i;
+            Btn(countries[i], l, () => setting.ChangeCountry(code));
+        }
+        Btn("Return", l, setting.LanguageWindow);
+        Add<TextMeshProUGUI>("Stage", l).gameObject.AddComponent<TextLanguageChange>().str = new[] { "언어", "言語", "Language", "语言" };
+        var r = (intro.recordWindow = setting.recordingWindow = Go("RecordWindow", u, false)).transform;
+        Btn("RecordActiveBtn", r, setting.RecordingActive);
+        setting._faceCamButton = Btn("FaceCamBtn", r, setting.FaceCamToggle);
+        setting._micButton = Btn("MicBtn", r, setting.AudioToggle);
+
+        // Popups, the map editor's slots and the title.
+        var buy = (intro.skinPurchasePopup = Go("SkinPurchasePopup", u, false)).transform;
+        intro.skinPurchaseInfoText = Add<TextMeshProUGUI>("Info", buy);
+        intro.skinPurchasePirceText = Add<TextMeshProUGUI>("Price", buy);
+        Btn("Yes", buy, skin.PurchaseSkin);
+        Btn("No", buy, skin.ClosePurchasePopup);
+        var nick = (intro.nicknameWindow = Go("NicknameWindow", u, false)).transform;
+        intro.nicknameInputField = Add<InputField>("Input", nick);
+        intro.nicknameNotice = Add<TextMeshProUGUI>("Notice", nick);
+        intro.nicknameButton = Btn("Confirm", nick, intro.CreateNickname);
+        Btn("Cancel", nick, intro.OpenMapname);
+        for (int i = 0; i < 3; i++)
+        {
+            int slot = i;
+            Btn("MapEditBtn" + i, u, () => intro.EnterMapEditor(slot));
+        }
+        intro._titleImage = Add<Image>("Title", u);
+        Fill(intro._titleImage.gameObject.AddComponent<TitleChange>());
+        Fill(intro, false);
+        intro._titleGroup.alpha = 1;
+
+        // The satellite's costume lists: per character a button per skin, and the models.
+        var sk = skinRoot.transform;
+        skin.skinList = new GameObject[2];
+        skin._mongdangButtonTexts = new TextMeshProUGUI[(int)MongdangSkin.Count];
+        skin._duckchunButtonTexts = new TextMeshProUGUI[(int)DuckchunSkin.Count];
+        for (int t = 0; t < 2; t++)
+        {
+            var tab = skin.skinList[t] = Go(t == 0 ? "MongdangList" : "DuckchunList", sk, false);
+            var list = Go("Buttons", tab.transform).transform;
+            Go("Particle", Go("Effect", tab.transform).transform);
+            var texts = t == 0 ? skin._mongdangButtonTexts : skin._duckchunButtonTexts;
+            for (int i = 0; i < texts.Length; i++)
+            {
+                string form = ((MongdangSkin)i).ToString();
+                UnityAction select = t == 0 ? () => skin.SelectMongdangSkin(form) : () => skin.SelectDuckchunSkin(form);
+                texts[i] = Btn(form, list, select, "Text").GetComponentInChildren<TextMeshProUGUI>();
+            }
+            int index = t;
+            Btn(t == 0 ? "MongdangTab" : "DuckchunTab", sk, () => skin.OpenSkinList(index));
+        }
+        Transform Models(string name, int count)
+        {
+            var m = Go(name, sk).transform;
+            for (int i = 0; i < count; i++)
+            {
+                var g = Go(((MongdangSkin)i).ToString(), m);
+                g.tag = name;
+                g.AddComponent<Highlight>()._renderer = g.AddComponent<SkinnedMeshRenderer>();
+            }
+            return m;
+        }
+        skin.mongdangSkinObject = Models("Mongdang", (int)MongdangSkin.Count);
+        skin.duckchunSkinObject = Models("Duckchun", (int)DuckchunSkin.Count);
+        skin.shadowSkinObject = Models("MongdangShadow", (int)MongdangSkin.Count);
+
+        // The opening's panels, with its skip button.
+        op.AddComponent<Canvas>();
+        opening._myCamera = myCamera;
+        opening._skipButton = Btn("SkipButton", op.transform, opening.Skip).gameObject;
+        Fill(opening);
+
+        foreach (var g in roots) g.SetActive(true);
+    }
+}

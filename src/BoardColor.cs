@@ -1,0 +1,7 @@
+public enum BoardColor
+{
+    white,
+    red,
+    blue,
+    green
+}

@@ -1,0 +1,4 @@
+public static class Capacity
+{
+    public const int Empty = 0;
+}

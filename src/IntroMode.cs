@@ -1,0 +1,5 @@
+public enum IntroMode
+{
+    ZoomIn,
+    ZoomOut
+}

@@ -1,0 +1,6 @@
+public enum Level
+{
+    EASY,
+    NORMAL,
+    HARD
+}

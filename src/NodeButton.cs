@@ -1,0 +1,7 @@
+public enum NodeButton
+{
+    Empty,
+    OpenWallButton,
+    ErasePropertyButton,
+    GoalButton
+}

@@ -1,0 +1,7 @@
+public enum OS
+{
+    Android,
+    IOS,
+    ETC,
+    ANDROID = Android
+}

@@ -1,0 +1,4 @@
+public class PenguinRepository : TransformRepository
+{
+    public Node[] _patrolNodes;
+}

@@ -1,0 +1,9 @@
+public enum PenguinStateType
+{
+    None,
+    Idle,
+    Move,
+    Look,
+    Targetting,
+    Fight
+}

@@ -1,0 +1,10 @@
+public enum PlayerStateType
+{
+    None,
+    Idle,
+    Move,
+    AutoMove,
+    Wait,
+    Die,
+    GoalIn
+}

@@ -1,0 +1,7 @@
+public enum PopUpKind
+{
+    InputName,
+    NoName,
+    NextSeason,
+    CrystalNotEnough
+}

@@ -1,0 +1,4 @@
+public static class PriorityIntensity
+{
+    public const int low = 0;
+}

@@ -1,0 +1,5 @@
+public enum RecordingOption
+{
+    Off,
+    On
+}

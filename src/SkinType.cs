@@ -1,0 +1,5 @@
+public enum SkinType
+{
+    Mongdang,
+    Duckchun
+}
