@@ -38,6 +38,9 @@ public static class Program
     {
         string scene = args.Length > 0 ? args[0] : "Splash";
         float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 10f;
+        // The game's server stand-in listens where the address setting points the game.
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1:8765";
+        GameServer.Start(int.Parse(server.Substring(server.LastIndexOf(':') + 1)));
         Scenes.Start(scene, seconds);
     }
 }

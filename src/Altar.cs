@@ -258,7 +258,7 @@ public class Altar : Trigger
 
         fireSpriteRenderer[1].DOFade(0,3).SetEase(Ease.Linear).OnComplete(delegate()
         {
-            fireSpriteObj[0].SetActive(false);
+            fireSpriteObj[1].SetActive(false);
         });
 
         player.SetRainOn(false);
@@ -343,7 +343,7 @@ public class Altar : Trigger
 
                 fireSpriteRenderer[1].DOFade(1, 0.5f).SetEase(Ease.Linear).OnComplete(delegate()
                 {
-                    fireSpriteObj[0].SetActive(false);
+                    fireSpriteObj[1].SetActive(false);
                 });
             }
             else
@@ -355,7 +355,7 @@ public class Altar : Trigger
 
                 fireSpriteRenderer[1].DOFade(0, 0.5f).SetEase(Ease.Linear).OnComplete(delegate()
                 {
-                    fireSpriteObj[0].SetActive(false);
+                    fireSpriteObj[1].SetActive(false);
                 });
             }
         }

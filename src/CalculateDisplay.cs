@@ -168,8 +168,8 @@ public class CalculateDisplay : Singleton<CalculateDisplay>
     /// </summary>
     private float Calculate()
     {
-        // Two rules are evaluated through a postfix stack, with "*" or "/" in the second operator
-        // taking precedence. For example, 2 + 3 * 4 gives 14.
+        // Two rules are evaluated through a postfix stack: "*" or "/" second after "+" or "-" first
+        // goes first, otherwise left to right. For example, 2 + 3 * 4 gives 14 and 2 * 3 + 4 gives 10.
         if (_fourRules.Length == 2)
         {
             Stack stack = new Stack();
@@ -179,14 +179,16 @@ public class CalculateDisplay : Singleton<CalculateDisplay>
             {
                 stack.Push(_elements[i * 2]);
             }
-            if (_elements[3].Equals("*") || _elements[3].Equals("/"))
+            if ((_elements[1].Equals("+") || _elements[1].Equals("-")) && (_elements[3].Equals("*") || _elements[3].Equals("/")))
             {
                 stack.Push(_elements[3]);
                 stack.Push(_elements[1]);
             }
             else
             {
+                stack.Pop();
                 stack.Push(_elements[1]);
+                stack.Push(_elements[4]);
                 stack.Push(_elements[3]);
             }
 
@@ -202,7 +204,7 @@ public class CalculateDisplay : Singleton<CalculateDisplay>
                 {
                     float element1 = float.Parse(stack.Pop().ToString());
                     float element2 = float.Parse(stack.Pop().ToString());
-                    // An operator at index 3 is intermediate; an operator at index 4 or later
+                    // An operator before index 4 is intermediate; an operator at index 4 or later
                     // finishes the expression and returns its result.
                     if (i < 4)
                     {

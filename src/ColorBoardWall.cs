@@ -71,11 +71,11 @@ public class ColorBoardWall : BoardWall
 
         if (allMatch && colorName.Equals(_color))
         {
-            StartCoroutine(WallOpen());
+            StartCoroutine("WallOpen");
         }
         else
         {
-            StartCoroutine(WallClose());
+            StartCoroutine("WallClose");
         }
     }
 }

@@ -43,7 +43,8 @@ public class GoalButton : MonoBehaviour
 
   void OnDisable()
   {
-    ReleaseEvent();
+    if (_gameManager != null)
+      ReleaseEvent();
   }
 
   #region pattern

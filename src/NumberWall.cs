@@ -21,11 +21,11 @@ public class NumberWall : BoardWall
 		// Exact float comparison; any other value closes the wall.
 		if (number == _answer)
 		{
-			StartCoroutine(WallOpen());
+			StartCoroutine("WallOpen");
 		}
 		else
 		{
-			StartCoroutine(WallClose());
+			StartCoroutine("WallClose");
 		}
 	}
 }

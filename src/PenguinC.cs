@@ -235,9 +235,7 @@ public class PenguinC : Penguin
             // how IdleGetGoalPath restarts itself.
             StopCoroutine("IdleGetGoalPath");
 
-            // The object always equals itself, so this runs whenever charObj is not null. If
-            // charObj is null, Equals throws here.
-            if (curPenguinNode.charObj.Equals(curPenguinNode.charObj))
+            if (curPenguinNode.charObj == gameObject)
             {
                 curPenguinNode.charObj = null;
                 curPenguinNode.SetNodeCharacter(NodeCharacter.Empty);
@@ -583,10 +581,6 @@ public class PenguinC : Penguin
         }
         else
         {
-            // goalNode is set to null first, so the Contains check below can only remove a null
-            // entry.
-            goalNode = null;
-
             yield return new WaitForSeconds(_searchTime);
 
             if (_patrolPositions.Count == 0)
@@ -597,6 +591,7 @@ public class PenguinC : Penguin
                     movableNode.Remove(goalNode);
                 }
             }
+            goalNode = null;
 
             StartCoroutine("IdleGetGoalPath", true); // 목표 재선정
         }

@@ -53,7 +53,7 @@ public static partial class Scenes
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-                if (f.IsNotSerialized || t.Assembly != typeof(GameObject).Assembly || !typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
+                if (f.IsDefined(typeof(NonSerializedAttribute)) || t.Assembly != typeof(GameObject).Assembly || !typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
                 if (!f.FieldType.IsArray)
                 {
                     if (f.GetValue(c) == null) f.SetValue(c, Blank(t, f.Name, c.transform, objectsActive));
@@ -188,7 +188,7 @@ public static partial class Scenes
         skin._duckchunButtonTexts = new TextMeshProUGUI[(int)DuckchunSkin.Count];
         for (int t = 0; t < 2; t++)
         {
-            var tab = skin.skinList[t] = Go(t == 0 ? "MongdangList" : "DuckchunList", sk, false);
+            var tab = skin.skinList[t] = Go(t == 0 ? "MongdangList" : "DuckchunList", sk, t == 0);
             var list = Go("Buttons", tab.transform).transform;
             Go("Particle", Go("Effect", tab.transform).transform);
             var texts = t == 0 ? skin._mongdangButtonTexts : skin._duckchunButtonTexts;
@@ -196,7 +196,7 @@ public static partial class Scenes
             {
                 string form = ((MongdangSkin)i).ToString();
                 UnityAction select = t == 0 ? () => skin.SelectMongdangSkin(form) : () => skin.SelectDuckchunSkin(form);
-                texts[i] = Btn(form, list, select, "Text").GetComponentInChildren<TextMeshProUGUI>();
+                texts[i] = Btn(form, list, select, "Text").GetComponentInChildren<TextMeshProUGUI>(true);
             }
             int index = t;
             Btn(t == 0 ? "MongdangTab" : "DuckchunTab", sk, () => skin.OpenSkinList(index));

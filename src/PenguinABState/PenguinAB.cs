@@ -564,9 +564,6 @@ public class PenguinAB : Penguin
 
 		else if (this.goalNode.GetNodeType() != NodeType.Empty)
 		{
-			// goalNode is cleared before Remove, so Contains compares against null. The blocked
-			// tile is therefore not taken out of the list here.
-			this.goalNode = null;
 			yield return new WaitForSeconds(0.5f);
 			if (this._patrolPositions.Count == 0)
 			{
@@ -575,6 +572,7 @@ public class PenguinAB : Penguin
 					this.movableNode.Remove(this.goalNode);
 				}
 			}
+			this.goalNode = null;
 			StartCoroutine("IdleGetGoalPath", true);
 		}
 		#endregion

@@ -13,4 +13,31 @@ public class StartTests
             Engine.Step();
         Assert.Equal("000_Initialization", SceneManager.GetActiveScene().name);
     }
+
+    // No server answers: the offline fallback logs the user in, and the intro is loaded.
+    [Fact]
+    public void StartReachesIntroLoggedInWithoutServer()
+    {
+        Run.Start("Splash", 6);
+        Assert.Equal("001_Intro", SceneManager.GetActiveScene().name);
+        Assert.True(Singleton<User>.Instance.login);
+    }
+
+    // The billing stand-in answers unpaid: the purchase grants nothing.
+    [Fact]
+    public void UnpaidPurchaseGrantsNoCrystal()
+    {
+        Run.Start("Splash", 6);
+        int before = Singleton<User>.Instance.GetUserCrystal();
+        Singleton<IntroManager>.Instance.PurchaseInApp("cash3000");
+        Engine.Run(2);
+        Assert.Equal(before, (int)Singleton<User>.Instance.GetUserCrystal());
+    }
+
+    [Fact]
+    public void SecureManagerEncodingRoundTrips()
+    {
+        Assert.Equal("몽당 id+/=", SecureManager.TotalDecrypt(SecureManager.TotalEncrypt("몽당 id+/=")));
+        Assert.Equal(-42, SecureManager.TotalDecryptToInt(SecureManager.TotalEncrypt(-42)));
+    }
 }
