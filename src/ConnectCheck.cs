@@ -142,8 +142,9 @@ public class ConnectCheck : MonoBehaviour {
                             disConnectUI.SetActive(true);
 
                             disConnectUI.transform.localPosition = Vector3.up * 2;
-                            // With no active altar left, the golem gets a fresh one-slot array.
-                            _golem.altar = new Altar[1];
+                            // With no active altar left and nothing being moved, the golem gets a
+                            // fresh one-slot array.
+                            if (_mapEditor.moveItem == false) _golem.altar = new Altar[1];
                         }
                     }
                     else if(_golem.altar.Length == 0)

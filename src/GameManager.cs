@@ -1946,6 +1946,7 @@ public class GameManager : Singleton<GameManager> {
         yield return new WaitForSeconds(0.5f);
 
         _manager.loadingSceneName = SceneManager.GetActiveScene().name;
+        _manager.SetIsRetry(true);
         SceneManager.LoadScene("Loading");
     }
 

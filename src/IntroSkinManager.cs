@@ -274,8 +274,7 @@ public class IntroSkinManager : SkinManager
      }
 
      /// <summary>
-     /// Restores the saved skin per character; if nothing is saved, that character's model is left
-     /// as it is and no highlight is assigned.
+     /// Restores the saved skin per character; if nothing is saved, the default skin is applied.
      /// </summary>
      private void InitCharacterSkin()
      {
@@ -296,9 +295,8 @@ public class IntroSkinManager : SkinManager
                     _selectedMongdangSkin = MongdangSkin.Default;
                     ObscuredPrefs.SetString("MongdangSkin", MongdangSkin.Default.ToString());
                }
-
-               ChangeMongdangSkin();
           }
+          ChangeMongdangSkin();
 
           if (ObscuredPrefs.HasKey("DuckchunSkin"))
           {
@@ -314,9 +312,8 @@ public class IntroSkinManager : SkinManager
                     _selectedDuckchunSkin = DuckchunSkin.Default;
                     ObscuredPrefs.SetString("DuckchunSkin", DuckchunSkin.Default.ToString());
                }
-
-               ChangeDuckchunSkin();
           }
+          ChangeDuckchunSkin();
      }
 
      /// <summary>
@@ -469,8 +466,6 @@ public class IntroSkinManager : SkinManager
                     case 0:
                          _selectPurchaseSkinType = SkinType.Mongdang;
 
-                         // Both highlights are dereferenced here, so both characters must have had
-                         // a skin applied before a tab opens, or this throws.
                          selectMongdangSkinHighlight.OnRimColor();
                          selectDuckchunSkinHighlight.OffRimColor();
 

@@ -270,13 +270,13 @@ public class MapInfo : Singleton<MapInfo>
                 if (_gridManager.waterList[i].activeSelf)
                 {
                     _user.PlusUsedTrigger(selectedNumber);
-                    triggerCost += this.triggerCost[4];
+                    triggerCost += this.triggerCost[_gridManager.waterList[i].name == "Lava" ? 14 : _gridManager.waterList[i].name == "MuddyWater" ? 10 : 4];
 
                     Ink temp = _gridManager.waterList[i].GetComponent<Ink>();
 
                     // Water-type entries use the object's own name as the tag, so Water,
-                    // MuddyWater and Lava from the same list keep their type. Every one of them is
-                    // charged the Water price, slot 4.
+                    // MuddyWater and Lava from the same list keep their type and price (slots 4,
+                    // 10 and 14).
                     tempStr = _gridManager.waterList[i].name + "_"
                         + Mathf.Round(_gridManager.waterList[i].transform.position.x) + ","
                         + Mathf.Round(_gridManager.waterList[i].transform.position.y) + ","
@@ -727,7 +727,7 @@ public class MapInfo : Singleton<MapInfo>
         }
 
         // Mongdang is written without any cost. Duckchun and MongdangShadow below add
-        // triggerCost[1] and [2] here, while SetMap charges characterCost[1] and [2] for them.
+        // characterCost[1] and [2], as SetMap charges for them.
         if (_gridManager.mongdang != null && _gridManager.mongdang.activeSelf)
         {
             GameObject obj = _gridManager.mongdang;
@@ -744,7 +744,7 @@ public class MapInfo : Singleton<MapInfo>
        
         if (_gridManager.duckchun != null && _gridManager.duckchun.activeSelf)
         {
-            triggerCost += this.triggerCost[1];
+            triggerCost += this.characterCost[1];
             GameObject obj = _gridManager.duckchun;
             tempStr = "Duckchun_"
                 + Mathf.Round(obj.transform.position.x) + ","
@@ -759,7 +759,7 @@ public class MapInfo : Singleton<MapInfo>
 
         if (_gridManager.mongdangShadow != null && _gridManager.mongdangShadow.activeSelf)
         {
-            triggerCost += this.triggerCost[2];
+            triggerCost += this.characterCost[2];
             GameObject obj = _gridManager.mongdangShadow;
             tempStr = "MongdangShadow_"
                 + Mathf.Round(obj.transform.position.x) + ","
@@ -1543,8 +1543,6 @@ public class MapInfo : Singleton<MapInfo>
                         if (Singleton<Manager>.Instance.isEditor)
                         {
                             _user.PlusUsedTrigger(selectedNumber);
-                            // MuddyWater is charged slot 10 on load, while the writer charges
-                            // every water-list object slot 4.
                             _mapEditor.remainingCost -= triggerCost[10];
                         }
 

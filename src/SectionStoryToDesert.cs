@@ -15,7 +15,7 @@ public class SectionStoryToDesert : SectionStory
 	/// Indexed by the integer value of the country code. Any code outside 0..3 throws, and the
 	/// catch in Start falls back to index 2.
 	/// </summary>
-	private string[] sectionNames = new string[] { "2장 : 유적의 수호자", "第二章 : 砂漠の遺跡", "Chapter 3 : Guardian of the Ruins", "第二章 : 遗迹的守护者" }; 
+	private string[] sectionNames = new string[] { "2장 : 유적의 수호자", "第二章 : 砂漠の遺跡", "Chapter 2 : Guardian of the Ruins", "第二章 : 遗迹的守护者" }; 
 
 	/// <summary>
 	/// Keyed by CountryCode name strings. The USA entry is the fallback for any other code.

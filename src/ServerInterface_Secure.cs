@@ -222,7 +222,7 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
                 ObscuredInt visitor2 = SecureManager.TotalDecryptToInt(JData["visitor2"].ToString());
                 ObscuredInt clear2 = SecureManager.TotalDecryptToInt(JData["clear2"].ToString());
 
-                if (_user.GetUserBuyNumber() >= 0)
+                if (_user.GetUserBuyNumber() > 0)
                 {
                     _achievementManager.ChargedMember();
                 }

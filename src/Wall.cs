@@ -131,7 +131,7 @@ public class Wall : Trigger
         if (_repository.ValueList != null)
         {
             var dir1 = _repository.ValueList[0];
-            playerDir = _portalDir;
+            playerDir = (Direction)_repository.ValueList[1];
 
             switch (dir1)
             {

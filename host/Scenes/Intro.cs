@@ -105,16 +105,22 @@ public static partial class Scenes
         touch._blackhole = Body("BlackHole", "BlackHole", new Vector3(-1.2f, 2, 0), 0.5f);
         Body("Satellite", "Satellite", new Vector3(1.2f, 2, 0), 0.5f);
 
-        // Stage buttons, children in the order IntroManager reads them.
+        // Stage buttons (a first touch selects, a second enters), children in the order
+        // IntroManager reads them, and the level buttons.
         var u = ui.transform;
         ui.AddComponent<Canvas>();
         string[] parts = { "Aura", "Open", "Lock", "Easy", "Normal", "Hard", "OutLine", "Number", "Name", "Reward", "RewardText" };
-        Transform[] Stages(string section, int count)
+        Transform[] Stages(Section section, int count)
         {
             var r = new Transform[count];
             for (int i = 0; i < count; i++)
             {
-                r[i] = Btn(section + (i + 1), u, null).transform;
+                var b = Btn(section.ToString() + (i + 1), u, null);
+                var stage = b.gameObject.AddComponent<Stage>();
+                stage.section = section;
+                stage.localStage = i + 1;
+                b.onClick.AddListener(stage.SelectStage);
+                r[i] = b.transform;
                 for (int k = 0; k < parts.Length; k++)
                 {
                     var p = Go(parts[k], r[i]);
@@ -124,12 +130,23 @@ public static partial class Scenes
             }
             return r;
         }
-        intro.grassStage = Stages("Grass", 8);
-        intro.desertStage = Stages("Desert", 8);
-        intro.jungleStage = Stages("Jungle", 8);
-        intro.lavaStage = Stages("Lava", 8);
-        intro.iceStage = Stages("Ice", 6);
-        intro.chaosStage = Stages("Chaos", 5);
+        intro.grassStage = Stages(Section.Grass, 8);
+        intro.desertStage = Stages(Section.Desert, 8);
+        intro.jungleStage = Stages(Section.Jungle, 8);
+        intro.lavaStage = Stages(Section.Lava, 8);
+        intro.iceStage = Stages(Section.Ice, 6);
+        intro.chaosStage = Stages(Section.Chaos, 5);
+        intro.selectLevels = new Image[3];
+        intro.selectLevelText = new TextMeshProUGUI[3];
+        for (int i = 0; i < 3; i++)
+        {
+            int level = i;
+            var b = Btn(((Level)i).ToString(), u, null, "Text");
+            var stage = b.gameObject.AddComponent<Stage>();
+            b.onClick.AddListener(() => stage.SelectLevel(level));
+            intro.selectLevels[i] = b.GetComponent<Image>();
+            intro.selectLevelText[i] = b.GetComponentInChildren<TextMeshProUGUI>(true);
+        }
 
         // Settings, with the language and recording windows beside it.
         var setting = Add<Setting>("SettingWindow", u);
@@ -155,10 +172,10 @@ public static partial class Scenes
         }
         Btn("Return", l, setting.LanguageWindow);
         Add<TextMeshProUGUI>("Stage", l).gameObject.AddComponent<TextLanguageChange>().str = new[] { "언어", "言語", "Language", "语言" };
-        var r = (intro.recordWindow = setting.recordingWindow = Go("RecordWindow", u, false)).transform;
-        Btn("RecordActiveBtn", r, setting.RecordingActive);
-        setting._faceCamButton = Btn("FaceCamBtn", r, setting.FaceCamToggle);
-        setting._micButton = Btn("MicBtn", r, setting.AudioToggle);
+        var rec = (intro.recordWindow = setting.recordingWindow = Go("RecordWindow", u, false)).transform;
+        Btn("RecordActiveBtn", rec, setting.RecordingActive);
+        setting._faceCamButton = Btn("FaceCamBtn", rec, setting.FaceCamToggle);
+        setting._micButton = Btn("MicBtn", rec, setting.AudioToggle);
 
         // Popups, the map editor's slots and the title.
         var buy = (intro.skinPurchasePopup = Go("SkinPurchasePopup", u, false)).transform;

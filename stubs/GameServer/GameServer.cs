@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -18,6 +19,7 @@ public static class GameServer
     // Everything kept, as decoded text: "uid|field" for a user, "uid|slot|field" for a map slot, "file|NAME" for a thumbnail.
     static readonly Dictionary<string, string> store = new Dictionary<string, string>();
     static readonly Random random = new Random();
+    static readonly string[] votes = { "like", "unlike", "hard", "easy", "clear" };
 
     public static int Port { get; private set; }
 
@@ -52,13 +54,25 @@ public static class GameServer
         {
             HttpListenerContext c;
             try { c = l.GetContext(); } catch { return; }
-            var body = new MemoryStream();
-            c.Request.InputStream.CopyTo(body);
             byte[] answer;
-            lock (store) answer = Answer(c.Request.Url.AbsolutePath.Trim('/'), c.Request.ContentType ?? "", body.ToArray());
-            c.Response.StatusCode = answer == null ? 404 : 200;
-            if (answer != null) c.Response.OutputStream.Write(answer);
-            c.Response.Close();
+            try
+            {
+                var body = new MemoryStream();
+                c.Request.InputStream.CopyTo(body);
+                lock (store) answer = Answer(c.Request.Url.AbsolutePath.Trim('/'), c.Request.ContentType ?? "", body.ToArray());
+                c.Response.StatusCode = answer == null ? 404 : 200;
+            }
+            catch (Exception e)
+            {
+                answer = Encoding.UTF8.GetBytes(e.Message);
+                c.Response.StatusCode = 500;
+            }
+            try
+            {
+                if (answer != null) c.Response.OutputStream.Write(answer);
+                c.Response.Close();
+            }
+            catch { }
         }
     }
 
@@ -67,15 +81,16 @@ public static class GameServer
     static string Add(string key, int delta) { return store[key] = (int.Parse(Get(key)) + delta).ToString(); }
     static string E(string text) { return SecureManager.TotalEncrypt(text); }
     static string Utf(string text) { return Convert.ToBase64String(Encoding.UTF8.GetBytes(text)); }
-    static string Today { get { return DateTime.Now.ToString("yyyyMMdd"); } }
+    static string Today { get { return DateTime.Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture); } }
 
     static byte[] Answer(string path, string contentType, byte[] body)
     {
         if (path.StartsWith("thumbna1li/uploads/"))
             return store.TryGetValue("file|" + Path.GetFileName(path), out var jpg) ? Convert.FromBase64String(jpg) : null;
-        if (path == "thumbna1li/imgProcess.php")
+        bool upload = path == "thumbna1li/imgProcess.php";
+        if (upload)
             Upload(contentType, body);
-        var form = HttpUtility.ParseQueryString(path.EndsWith("imgProcess.php") ? "" : Encoding.UTF8.GetString(body));
+        var form = HttpUtility.ParseQueryString(upload ? "" : Encoding.UTF8.GetString(body));
         var a = new JsonData();
         a["type"] = "Success";
         return Handle(path.Replace(".php", ""), form, a) ? Encoding.UTF8.GetBytes(a.ToJson()) : null;
@@ -204,10 +219,11 @@ public static class GameServer
                 Add(Key(uid, slot, "visitor"), 1);
                 break;
             case "VoteMap_Secure":
-                Add(Key(uid, slot, F("vote")), 1);
+                if (votes.Contains(F("vote")))
+                    Add(Key(uid, slot, F("vote")), 1);
                 goto case "CallVoteInfo_Secure";
             case "CallVoteInfo_Secure":
-                foreach (var field in new[] { "like", "unlike", "hard", "easy", "clear" })
+                foreach (var field in votes)
                     a[field] = E(Get(Key(uid, slot, field)));
                 break;
             case "thumbna1li/imgProcess":

@@ -152,6 +152,7 @@ public class IntroTests
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
         var loading = UnityEngine.Object.FindObjectOfType<Loading>();
         Assert.Equal("Map editor contents will be updated.", loading.hintText.text);
+        Assert.Contains(loading.loadingDot[0].sprite, loading.loadingDotSprite);
         Assert.Null(SoundManager.Instance.bgmAudio.clip);
         Engine.Run(3f);
         Assert.Equal("MapEditor", SceneManager.GetActiveScene().name);

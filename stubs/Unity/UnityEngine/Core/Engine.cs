@@ -71,6 +71,8 @@ namespace UnityEngine
         // Forgets every object and all pending work; time 0; prefs and settings reread; builders stay registered.
         public static void Reset()
         {
+            // As when Unity quits: OnDisable and OnDestroy, so static events lose their listeners.
+            foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr._parent == null) DestroyNow(g);
             foreach (var g in objects)
             {
                 g.destroyed = true;
