@@ -168,8 +168,8 @@ public class CalculateDisplay : Singleton<CalculateDisplay>
     /// </summary>
     private float Calculate()
     {
-        // Two rules are evaluated through a postfix stack: "*" or "/" second after "+" or "-" first
-        // goes first, otherwise left to right. For example, 2 + 3 * 4 gives 14 and 2 * 3 + 4 gives 10.
+        // Two rules go through a postfix stack: "a b c op2 op1" when "*" or "/" follows "+" or "-",
+        // else "a b op1 c op2" (left to right). For example, 2 + 3 * 4 gives 14, 2 * 3 + 4 gives 10.
         if (_fourRules.Length == 2)
         {
             Stack stack = new Stack();

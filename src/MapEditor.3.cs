@@ -111,7 +111,7 @@ public partial class MapEditor : Singleton<MapEditor>
                         // tween running, is treated as an empty click. On release that can cancel
                         // the selection or set a turning point, unless the press turns into a
                         // drag.
-                        if (!_selectObj && _selectNode.GetNodeType() == NodeType.Empty && !DOTween.IsTweening(cameraPivot) && !DOTween.IsTweening(myCamera) && !emptyClick)
+                        if (!_selectObj && _selectNode.GetNodeType() == NodeType.Empty && _selectNode.GetNodeTrigger() == NodeTrigger.Empty && _selectNode.GetNodeCharacter() == NodeCharacter.Empty && _selectNode.GetNodeButton() == NodeButton.Empty && !DOTween.IsTweening(cameraPivot) && !DOTween.IsTweening(myCamera) && !emptyClick)
                         {
                             emptyClick = true;
                         }
@@ -564,7 +564,7 @@ public partial class MapEditor : Singleton<MapEditor>
                             GuideTextEmpty();
                         }
                     }
-                    else if (!_selectObj && _selectNode.GetNodeType() != NodeType.Empty && !eraseMode)
+                    else if (!_selectObj && (_selectNode.GetNodeType() != NodeType.Empty || _selectNode.GetNodeTrigger() != NodeTrigger.Empty || _selectNode.GetNodeCharacter() != NodeCharacter.Empty || _selectNode.GetNodeButton() != NodeButton.Empty) && !eraseMode)
                     {
                         // 빌드모드 클릭 - 트리거 선택
                         if (_selectNode.GetNodeTrigger() == NodeTrigger.Empty && _selectNode.GetNodeCharacter() == NodeCharacter.Empty && _selectNode.GetNodeButton() == NodeButton.Empty && !_setTurningPoint && !_connectWarp && !_connectAltar && !_connectOpenWall)
