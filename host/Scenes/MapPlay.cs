@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -56,6 +57,8 @@ public static partial class Scenes
         {
             var h = c.gameObject.AddComponent<Highlight>();
             h._renderer = c.GetComponent<MeshRenderer>();
+            // A trigger's own outline is a serialized reference of its prefab.
+            if (c is Trigger) typeof(Trigger).GetField("_highlight", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(c, h);
             return h;
         }
         Rigidbody Body(Component c)
@@ -267,12 +270,18 @@ public static partial class Scenes
         game._solutionPopUp = Ui("SolutionPopUp", ui, false);
         game._calculateUI = Ui("CalculateUI", ui, false);
 
-        // The action icons over a trigger (UI1..UI4 send TriggerOn1..4 through ClickGround).
+        // The action icons over a trigger: each is tagged UI and hands itself to ClickGround, which
+        // sends TriggerOn1..4 for UI1..UI4.
         game.ui = new GameObject[9];
         for (int i = 0; i < game.ui.Length; i++)
         {
             game.ui[i] = Ui("Icons" + i, ui, false);
-            for (int n = 1; n <= 4; n++) UiButton("UI" + n, game.ui[i].transform);
+            for (int n = 1; n <= 4; n++)
+            {
+                var icon = UiButton("UI" + n, game.ui[i].transform);
+                icon.tag = "UI";
+                icon.onClick.AddListener(() => game.ClickGround(icon.gameObject));
+            }
         }
         game.disableUI = new[] { Ui("Disable0", ui, false), Ui("Disable1", ui, false) };
 

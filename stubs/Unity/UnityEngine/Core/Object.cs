@@ -151,7 +151,7 @@ namespace UnityEngine
         {
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
-            return t.IsPrimitive || t.IsEnum || t == typeof(string) || InStandIn(t) || Marked(t);
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || InStandIn(t) || Marked(t) || typeof(Object).IsAssignableFrom(t);
         }
 
         // The copy of a field value: Objects remapped into the clone, arrays/lists copied, [Serializable] game
