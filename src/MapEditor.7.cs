@@ -428,6 +428,12 @@ public partial class MapEditor : Singleton<MapEditor>
             // The altar's link to a golem highlight is dropped so the pooled altar holds no
             // reference into the erased layout.
             f.golemHightlight = null;
+            // The erased altar also leaves the golems that link it, so the next save finds only placed altars.
+            foreach (GameObject golem in _gridManager.golemList)
+            {
+                Altar[] rest = golem.GetComponent<Golem>().altar.Where(a => a != f).ToArray();
+                golem.GetComponent<Golem>().altar = rest.Length > 0 ? rest : new Altar[1];
+            }
 
             altarObjPool.Add(_selectTrigger.gameObject);
 

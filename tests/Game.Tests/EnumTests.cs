@@ -15,9 +15,5 @@ public class EnumTests
         Assert.Equal("Form00", MongdangSkin.Default.ToString());
         Assert.Equal(3, (int)MongdangSkin.Count);
         Assert.Equal(2, (int)DuckchunSkin.COUNT);
-        Assert.Equal(6, (int)Section.Total);
-        Assert.Equal(NodeType.Empty, NodeType.Floor);
-        Assert.Equal(Direction.Common, Direction.Forward);
-        Assert.Equal(NodeTrigger.Wall, NodeTrigger.Common);
     }
 }

@@ -191,6 +191,30 @@ public class MapEditorTests
         Assert.Contains("MovingBlock_13,0,13_15,0,13", User.Instance.GetUserTempMapInfo(0));
     }
 
+    // Erasing one of two altars that a golem links leaves the golem the other one, and the map saves.
+    [Fact]
+    public void ErasedAltarLeavesItsGolemAndTheMapSaves()
+    {
+        Open();
+        Row(9, 9, 11, 13);
+        Place(() => Editor.SetObjectTrigger(11), 9, 1, 9);
+        Place(() => Editor.SetObjectTrigger(13), 11, 1, 9);
+        Tap(13, 1, 9);
+        Editor.ReturnType();
+        Tap(9, 1, 9);
+        Editor.ConnectAltar();
+        Tap(11, 1, 9);
+        // A loaded map can link a golem to two altars (MapInfo.SetMap); the editor's button links one.
+        var golem = Grid.golemList[0].GetComponent<Golem>();
+        golem.altar = new[] { golem.altar[0], Grid.GetNode(new Vector3(13, 1, 9)).triggerObj.GetComponent<Altar>() };
+
+        Tap(11, 1, 9);
+        Editor.EraseObj();
+        Editor.SaveMapInfo();
+        Assert.Equal(new Vector3(13, 1, 9), Assert.Single(golem.altar).transform.position);
+        Assert.Contains("Golem_9,1,9", User.Instance.GetUserTempMapInfo(0));
+    }
+
     [Fact]
     public void SavesToTheSlotClearsAndLoadsItBack()
     {
