@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -239,7 +240,10 @@ public static partial class Scenes
         }
         T Outline<T>(T c) where T : Component
         {
-            c.gameObject.AddComponent<Highlight>()._renderer = c.GetComponent<MeshRenderer>();
+            var h = c.gameObject.AddComponent<Highlight>();
+            h._renderer = c.GetComponent<MeshRenderer>();
+            // A trigger's own outline is a serialized reference of its prefab.
+            if (c is Trigger) typeof(Trigger).GetField("_highlight", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(c, h);
             return c;
         }
         Rigidbody Body(Component c) => c.gameObject.AddComponent<Rigidbody>();
