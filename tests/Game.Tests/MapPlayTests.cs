@@ -5,17 +5,10 @@ using Xunit;
 
 public class MapPlayTests
 {
-    // MapPlay plays the map User holds, with the services an earlier scene keeps (as in
-    // PlayerTests); the start button is pressed.
+    // The map User holds is played and its start button pressed.
     internal static void Play(string map)
     {
-        Run.Start("MapPlay", Engine.FrameTime);
-        new GameObject("AppInfomation").AddComponent<AppInfomation>();
-        new GameObject("User").AddComponent<User>().SetPlayMapInfo(map);
-        var sound = new GameObject("SoundManager").AddComponent<SoundManager>();
-        sound.bgmAudio = sound.gameObject.AddComponent<AudioSource>();
-        sound.fxAudio = sound.gameObject.AddComponent<AudioSource>();
-        Engine.Run(0.5f);
+        Run.MapPlay(map);
         Press(Game.startUI.transform.Find("Button"), 2);
     }
 

@@ -5,18 +5,6 @@ public class PlayerTests
 {
     const string Row = "0;10;GrassFloor_3,0,5_0;GrassFloor_5,0,5_0;GrassFloor_7,0,5_0;Mongdang_3,1,5_0,90,0";
 
-    // MapPlay plays the map User holds; the services an earlier scene keeps are made here.
-    static void Play(string map)
-    {
-        Run.Start("MapPlay", Engine.FrameTime);
-        new GameObject("AppInfomation").AddComponent<AppInfomation>();
-        new GameObject("User").AddComponent<User>().SetPlayMapInfo(map);
-        var sound = new GameObject("SoundManager").AddComponent<SoundManager>();
-        sound.bgmAudio = sound.gameObject.AddComponent<AudioSource>();
-        sound.fxAudio = sound.gameObject.AddComponent<AudioSource>();
-        Engine.Run(0.5f);
-    }
-
     static Node At(float x, float y, float z) => GridManager.Instance.GetNode(new Vector3(x, y, z));
 
     static Vector3 Hero => GameManager.Instance.mongdangTransform.position;
@@ -27,7 +15,7 @@ public class PlayerTests
     public void TapWalksMongdangAlongThePathToTheTile()
     {
         // No tile at (3,7): the way to (3,9) goes round by x = 5.
-        Play("0;10;GrassFloor_3,0,5_0;GrassFloor_5,0,5_0;GrassFloor_5,0,7_0;GrassFloor_5,0,9_0;GrassFloor_3,0,9_0;Mongdang_3,1,5_0,0,0");
+        Run.MapPlay("0;10;GrassFloor_3,0,5_0;GrassFloor_5,0,5_0;GrassFloor_5,0,7_0;GrassFloor_5,0,9_0;GrassFloor_3,0,9_0;Mongdang_3,1,5_0,0,0");
         GameManager.Instance.ClickGround(At(3, 0, 9).tileObj);
         float maxX = 0;
         for (int i = 0; i < 240; i++)
@@ -44,7 +32,7 @@ public class PlayerTests
     [Fact]
     public void WallAndHighTileAreNotEntered()
     {
-        Play(Row + ";Wall_5,1,5_0,90,0_0;GrassFloor_3,4,7_0");
+        Run.MapPlay(Row + ";Wall_5,1,5_0,90,0_0;GrassFloor_3,4,7_0");
         GameManager.Instance.ClickGround(At(7, 0, 5).tileObj);
         Engine.Run(2);
         GameManager.Instance.ClickGround(At(3, 0, 7).tileObj);
@@ -56,7 +44,7 @@ public class PlayerTests
     [Fact]
     public void ReachingTheGoalClearsTheStage()
     {
-        Play(Row.Replace("GrassFloor_7,0,5_0", "GrassFloor_7,0,5_0;MapEditorGoal_7,1,5_0,270,0"));
+        Run.MapPlay(Row.Replace("GrassFloor_7,0,5_0", "GrassFloor_7,0,5_0;MapEditorGoal_7,1,5_0,270,0"));
         GameManager.Instance.ClickGround(GameObject.FindWithTag("MapEditorGoal"));
         Engine.Run(4);
         Assert.True(GameManager.Instance.mongdangClear);
@@ -66,7 +54,7 @@ public class PlayerTests
     [Fact]
     public void TapOnANeighbouringBoxPushesIt()
     {
-        Play(Row + ";Box_5,1,5_0");
+        Run.MapPlay(Row + ";Box_5,1,5_0");
         GameObject box = GameObject.FindWithTag("Box");
         GameManager.Instance.ClickGround(box);
         Engine.Run(2);

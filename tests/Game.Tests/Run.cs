@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 // The engine stand-in is static: the tests run one at a time.
@@ -12,5 +13,17 @@ static class Run
     {
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Directory.CreateTempSubdirectory("game").FullName);
         Scenes.Start(scene, seconds);
+    }
+
+    // MapPlay plays the map User holds; the services an earlier scene keeps are made here.
+    public static void MapPlay(string map)
+    {
+        Start("MapPlay", Engine.FrameTime);
+        new GameObject("AppInfomation").AddComponent<AppInfomation>();
+        new GameObject("User").AddComponent<User>().SetPlayMapInfo(map);
+        var sound = new GameObject("SoundManager").AddComponent<SoundManager>();
+        sound.bgmAudio = sound.gameObject.AddComponent<AudioSource>();
+        sound.fxAudio = sound.gameObject.AddComponent<AudioSource>();
+        Engine.Run(0.5f);
     }
 }
