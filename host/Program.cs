@@ -22,6 +22,20 @@ public static partial class Scenes
                 SceneManager.Register(a.Name, () => m.Invoke(null, null));
     }
 
+    // A UI object under parent, as a scene's canvas holds it.
+    internal static GameObject Ui(string name, Transform parent, bool active = true)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        go.SetActive(active);
+        return go;
+    }
+
+    internal static T UiWith<T>(string name, Transform parent, bool active = true) where T : Component
+    {
+        return Ui(name, parent, active).AddComponent<T>();
+    }
+
     // Loads the scene and runs the frame loop for that much simulated time.
     public static void Start(string scene, float seconds)
     {

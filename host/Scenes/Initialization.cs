@@ -20,13 +20,6 @@ public static partial class Scenes
             go.SetActive(true);
             return c;
         }
-        GameObject Ui(string name, Transform parent, bool active = true)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent);
-            go.SetActive(active);
-            return go;
-        }
 
         Service<Manager>();
         Service<AppInfomation>(a => a.market = Market.GOOGLE);

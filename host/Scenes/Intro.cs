@@ -21,28 +21,20 @@ public static partial class Scenes
             roots.Add(g);
             return g;
         }
-        GameObject Go(string name, Transform parent, bool active = true)
-        {
-            var g = new GameObject(name, typeof(RectTransform));
-            g.transform.SetParent(parent, false);
-            g.SetActive(active);
-            return g;
-        }
-        T Add<T>(string name, Transform parent) where T : Component { return Go(name, parent).AddComponent<T>(); }
         Button Btn(string name, Transform parent, UnityAction call, string label = null)
         {
-            var b = Add<Image>(name, parent).gameObject.AddComponent<Button>();
+            var b = UiWith<Image>(name, parent).gameObject.AddComponent<Button>();
             if (call != null) b.onClick.AddListener(call);
-            if (label != null) Add<TextMeshProUGUI>(label, b.transform);
+            if (label != null) UiWith<TextMeshProUGUI>(label, b.transform);
             return b;
         }
         // What the inspector holds: each serialized engine-typed field still unset gets a blank
         // placeholder under the component (an unsized array 8 of them); canvas groups start clear.
         object Blank(Type t, string name, Transform parent, bool active)
         {
-            if (t == typeof(GameObject)) return Go(name, parent, active);
+            if (t == typeof(GameObject)) return Ui(name, parent, active);
             if (!typeof(Component).IsAssignableFrom(t)) return Activator.CreateInstance(t);
-            var g = Go(name, parent);
+            var g = Ui(name, parent);
             if (typeof(Transform).IsAssignableFrom(t)) return g.transform;
             var c = g.AddComponent(t);
             if (c is CanvasGroup group) group.alpha = 0;
@@ -87,13 +79,13 @@ public static partial class Scenes
         myCamera._touch = touch;
         myCamera._camera = cam.transform;
         myCamera._worldMap = world.transform;
-        myCamera._background = Add<SpriteRenderer>("Sparkle", rig.transform).transform;
+        myCamera._background = UiWith<SpriteRenderer>("Sparkle", rig.transform).transform;
         touch._camera = intro._camera = opening._camera = rig.transform;
 
         // Touch targets, named and tagged as TouchEvent reads them: a tag names a map.
         Transform Body(string name, string tag, Vector3 at, float size)
         {
-            var g = Go(name, world.transform);
+            var g = Ui(name, world.transform);
             g.tag = tag;
             g.transform.localPosition = at;
             g.AddComponent<BoxCollider>().size = Vector3.one * size;
@@ -123,7 +115,7 @@ public static partial class Scenes
                 r[i] = b.transform;
                 for (int k = 0; k < parts.Length; k++)
                 {
-                    var p = Go(parts[k], r[i]);
+                    var p = Ui(parts[k], r[i]);
                     if (k == 6 || k == 9) p.AddComponent<Image>();
                     else if (k > 6) p.AddComponent<TextMeshProUGUI>();
                 }
@@ -149,21 +141,21 @@ public static partial class Scenes
         }
 
         // Settings, with the language and recording windows beside it.
-        var setting = Add<Setting>("SettingWindow", u);
+        var setting = UiWith<Setting>("SettingWindow", u);
         var s = setting.transform;
         intro.settingWindow = setting.gameObject;
         intro.settingBtn = Btn("SettingBtn", u, setting.OpenSetting).transform;
-        Add<Image>("Panel", s);
-        Add<Image>("BackGround", s);
+        UiWith<Image>("Panel", s);
+        UiWith<Image>("BackGround", s);
         Btn("Return", s, setting.OpenSetting);
-        Add<TextMeshProUGUI>("Stage", s);
+        UiWith<TextMeshProUGUI>("Stage", s);
         setting._bgmBtn = Btn("BgmBtn", s, setting.BGMSound, "Text").transform;
         setting._fxBtn = Btn("FxBtn", s, setting.FXSound, "Text").transform;
         setting._languageBtn = Btn("LanguageBtn", s, setting.LanguageWindow, "Text").transform;
         setting._recordBtn = Btn("RecordBtn", s, setting.RecordingWindow, "Text").transform;
-        var l = (intro.languageWindow = setting.languageWindow = Go("LanguageWindow", u, false)).transform;
-        Add<Image>("Panel", l);
-        Add<Image>("BackGround", l);
+        var l = (intro.languageWindow = setting.languageWindow = Ui("LanguageWindow", u, false)).transform;
+        UiWith<Image>("Panel", l);
+        UiWith<Image>("BackGround", l);
         string[] countries = { "KoreaBtn", "JapanBtn", "UsaBtn", "ChinaBtn" };
         for (int i = 0; i < 4; i++)
         {
@@ -171,21 +163,21 @@ public static partial class Scenes
             Btn(countries[i], l, () => setting.ChangeCountry(code));
         }
         Btn("Return", l, setting.LanguageWindow);
-        Add<TextMeshProUGUI>("Stage", l).gameObject.AddComponent<TextLanguageChange>().str = new[] { "언어", "言語", "Language", "语言" };
-        var rec = (intro.recordWindow = setting.recordingWindow = Go("RecordWindow", u, false)).transform;
+        UiWith<TextMeshProUGUI>("Stage", l).gameObject.AddComponent<TextLanguageChange>().str = new[] { "언어", "言語", "Language", "语言" };
+        var rec = (intro.recordWindow = setting.recordingWindow = Ui("RecordWindow", u, false)).transform;
         Btn("RecordActiveBtn", rec, setting.RecordingActive);
         setting._faceCamButton = Btn("FaceCamBtn", rec, setting.FaceCamToggle);
         setting._micButton = Btn("MicBtn", rec, setting.AudioToggle);
 
         // Popups, the map editor's slots and the title.
-        var buy = (intro.skinPurchasePopup = Go("SkinPurchasePopup", u, false)).transform;
-        intro.skinPurchaseInfoText = Add<TextMeshProUGUI>("Info", buy);
-        intro.skinPurchasePirceText = Add<TextMeshProUGUI>("Price", buy);
+        var buy = (intro.skinPurchasePopup = Ui("SkinPurchasePopup", u, false)).transform;
+        intro.skinPurchaseInfoText = UiWith<TextMeshProUGUI>("Info", buy);
+        intro.skinPurchasePirceText = UiWith<TextMeshProUGUI>("Price", buy);
         Btn("Yes", buy, skin.PurchaseSkin);
         Btn("No", buy, skin.ClosePurchasePopup);
-        var nick = (intro.nicknameWindow = Go("NicknameWindow", u, false)).transform;
-        intro.nicknameInputField = Add<InputField>("Input", nick);
-        intro.nicknameNotice = Add<TextMeshProUGUI>("Notice", nick);
+        var nick = (intro.nicknameWindow = Ui("NicknameWindow", u, false)).transform;
+        intro.nicknameInputField = UiWith<InputField>("Input", nick);
+        intro.nicknameNotice = UiWith<TextMeshProUGUI>("Notice", nick);
         intro.nicknameButton = Btn("Confirm", nick, intro.CreateNickname);
         Btn("Cancel", nick, intro.OpenMapname);
         for (int i = 0; i < 3; i++)
@@ -193,7 +185,7 @@ public static partial class Scenes
             int slot = i;
             Btn("MapEditBtn" + i, u, () => intro.EnterMapEditor(slot));
         }
-        intro._titleImage = Add<Image>("Title", u);
+        intro._titleImage = UiWith<Image>("Title", u);
         Fill(intro._titleImage.gameObject.AddComponent<TitleChange>());
         Fill(intro, false);
         intro._titleGroup.alpha = 1;
@@ -205,9 +197,9 @@ public static partial class Scenes
         skin._duckchunButtonTexts = new TextMeshProUGUI[(int)DuckchunSkin.Count];
         for (int t = 0; t < 2; t++)
         {
-            var tab = skin.skinList[t] = Go(t == 0 ? "MongdangList" : "DuckchunList", sk, t == 0);
-            var list = Go("Buttons", tab.transform).transform;
-            Go("Particle", Go("Effect", tab.transform).transform);
+            var tab = skin.skinList[t] = Ui(t == 0 ? "MongdangList" : "DuckchunList", sk, t == 0);
+            var list = Ui("Buttons", tab.transform).transform;
+            Ui("Particle", Ui("Effect", tab.transform).transform);
             var texts = t == 0 ? skin._mongdangButtonTexts : skin._duckchunButtonTexts;
             for (int i = 0; i < texts.Length; i++)
             {
@@ -220,10 +212,10 @@ public static partial class Scenes
         }
         Transform Models(string name, int count)
         {
-            var m = Go(name, sk).transform;
+            var m = Ui(name, sk).transform;
             for (int i = 0; i < count; i++)
             {
-                var g = Go(((MongdangSkin)i).ToString(), m);
+                var g = Ui(((MongdangSkin)i).ToString(), m);
                 g.tag = name;
                 g.AddComponent<Highlight>()._renderer = g.AddComponent<SkinnedMeshRenderer>();
             }

@@ -13,12 +13,6 @@ public static partial class Scenes
         root.AddComponent<Canvas>();
         var loading = root.AddComponent<global::Loading>();
         root.AddComponent<LoadingSoundManager>();
-        GameObject Ui(string name, Transform parent)
-        {
-            var g = new GameObject(name, typeof(RectTransform));
-            g.transform.SetParent(parent, false);
-            return g;
-        }
         loading.hint = Ui("Hint", root.transform).transform;
         loading.hintText = Ui("HintText", loading.hint).AddComponent<TextMeshProUGUI>();
         loading.loadingDot = new Image[3];

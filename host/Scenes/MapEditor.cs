@@ -23,17 +23,6 @@ public static partial class Scenes
             go.SetActive(active);
             return go;
         }
-        GameObject Ui(string name, Transform parent, bool active = true)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent);
-            go.SetActive(active);
-            return go;
-        }
-        T UiWith<T>(string name, Transform parent, bool active = true) where T : Component
-        {
-            return Ui(name, parent, active).AddComponent<T>();
-        }
         GameObject Btn(string name, Transform parent, UnityAction click = null, bool active = true)
         {
             var go = Ui(name, parent, active);

@@ -17,17 +17,6 @@ public static partial class Scenes
             go.transform.SetParent(parent);
             return go;
         }
-        GameObject Ui(string name, Transform parent, bool active = true)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent);
-            go.SetActive(active);
-            return go;
-        }
-        T UiWith<T>(string name, Transform parent, bool active = true) where T : Component
-        {
-            return Ui(name, parent, active).AddComponent<T>();
-        }
         Button UiButton(string name, Transform parent)
         {
             var go = Ui(name, parent);

@@ -7,8 +7,7 @@ public static partial class Scenes
     static void Splash()
     {
         var splash = new GameObject("Splash").AddComponent<global::Splash>();
-        splash.splashImage = new GameObject("SplashImage", typeof(RectTransform)).AddComponent<Image>();
-        splash.splashImage.transform.SetParent(splash.transform);
+        splash.splashImage = UiWith<Image>("SplashImage", splash.transform);
         splash.splashImage.color = new Color(1, 1, 1, 0);
     }
 }
