@@ -9,7 +9,7 @@ public class NumberWall : BoardWall
 	public float		_answer;
 	public TextMeshPro	_text;
 	
-	void Awake()
+	void Start()
 	{
 		_thisNode = GridManager.Instance.GetNode(transform.position);
 		_thisTransform = _gate.transform;
