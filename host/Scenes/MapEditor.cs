@@ -31,13 +31,25 @@ public static partial class Scenes
             if (click != null) button.onClick.AddListener(click);
             return go;
         }
-        // A panel of buttons over a selection, with the label or number its code writes.
-        GameObject Panel(string name, out TextMeshProUGUI label)
+        // A panel of buttons over a selection, with the label or number its code writes; a link
+        // panel is itself the button that its code relabels.
+        GameObject Panel(string name, out TextMeshProUGUI label, UnityAction click = null)
         {
             var go = Ui(name, ui, false);
             label = UiWith<TextMeshProUGUI>("Text", go.transform);
+            if (click != null)
+            {
+                go.AddComponent<Image>();
+                go.AddComponent<Button>().onClick.AddListener(click);
+            }
             return go;
         }
+        void Btns(Transform parent, params (string name, UnityAction click)[] buttons)
+        {
+            foreach (var (name, click) in buttons) Btn(name, parent, click);
+        }
+        // The - and + buttons of a time or count.
+        void Steps(Transform parent, Action<int> step) => Btns(parent, ("MinusBtn", () => step(-1)), ("PlusBtn", () => step(1)));
 
         // The grid is sized and cut before it wakes; MapInfo starts before the editor.
         var grid = Go("GridManager", null, false);
@@ -107,38 +119,82 @@ public static partial class Scenes
         }
         editor.editorButtonSprite = new Sprite[3];
         editor.penText = UiWith<TextMeshProUGUI>("PenText", editor.editorBtns);
+        Steps(editor.editorBtns, editor.PenSetting);
+        Btns(editor.upperBar, ("BookBtn", editor.OpenTutorialBook), ("RegistOpenBtn", editor.OpenRegistButton));
         editor.characterOpenBtn = Btn("CharacterOpenBtn", ui, editor.ClickInventoryCharacter);
         editor.blockOpenBtn = Btn("BlockOpenBtn", ui, editor.ClickInventoryBlock);
         editor.triggerOpenBtn = Btn("TriggerOpenBtn", ui, editor.ClickInventoryTrigger);
 
         // The buttons over a selection, hidden until a tap selects something.
         editor.mapBtns = Ui("MapBtns", ui);
+        Btns(editor.mapBtns.transform, ("RotateLeftBtn", editor.RotateLeft), ("RotateRightBtn", editor.RotateRight), ("CameraHomeBtn", editor.CameraHome),
+            ("GridUpBtn", editor.GridUp), ("GridDownBtn", editor.GridDown), ("MenuBtn", editor.ShowMenu));
         editor.blockBtn = Panel("BlockBtn", out _);
         editor.blockBtnNoRotate = Panel("BlockBtnNoRotate", out _);
         editor.triggerBtn = Panel("TriggerBtn", out _);
         editor.triggerBtnNoRotate = Panel("TriggerBtnNoRotate", out _);
+        foreach (var panel in new[] { editor.blockBtn, editor.triggerBtn })
+            Btns(panel.transform, ("RotateLeftBtn", editor.TriggerRotateLeft), ("RotateRightBtn", editor.TriggerRotateRight));
+        foreach (var panel in new[] { editor.blockBtn, editor.blockBtnNoRotate, editor.triggerBtn, editor.triggerBtnNoRotate })
+        {
+            UnityAction move = panel.name.StartsWith("Block") ? editor.BlockMove : editor.TriggerMove;
+            Btns(panel.transform, ("MoveBtn", move), ("EraseBtn", editor.EraseObj), ("ReturnBtn", editor.ReturnType));
+        }
         editor.waterBtn = Panel("WaterBtn", out editor.waterTime);
-        editor.movingBlockBtn = Panel("MovingBlockBtn", out _);
+        Steps(editor.waterBtn.transform, editor.WaterTime);
+        editor.movingBlockBtn = Panel("MovingBlockBtn", out _, editor.movingBlockTurningPoint);
         editor.dropTileBtn = Panel("DropTileBtn", out editor.dropTileTime);
+        Steps(editor.dropTileBtn.transform, editor.DropTileTime);
         editor.inkPotBtn = Panel("InkPotBtn", out editor.inkPotTime);
+        Steps(editor.inkPotBtn.transform, editor.InkPotTime);
         editor.rainAltarBtn = Panel("RainAltarBtn", out editor.rainAltarTime);
-        editor.golemConnectBtn = Panel("GolemConnectBtn", out _);
-        editor.golemDisConnectBtn = Panel("GolemDisConnectBtn", out _);
+        Steps(editor.rainAltarBtn.transform, editor.RainAltarTime);
+        editor.golemConnectBtn = Panel("GolemConnectBtn", out _, editor.ConnectAltar);
+        editor.golemDisConnectBtn = Panel("GolemDisConnectBtn", out _, editor.DisConnectAltar);
         editor.warpBtn = Panel("WarpBtn", out _);
-        editor.warpConnectBtn = Panel("WarpConnectBtn", out _);
-        editor.warpDisConnectBtn = Panel("WarpDisConnectBtn", out _);
-        editor.openWallConnectBtn = Panel("OpenWallConnectBtn", out _);
-        editor.openWallDisConnectBtn = Panel("OpenWallDisConnectBtn", out _);
+        for (int i = 0; i < 3; i++)
+        {
+            int type = i;
+            Btn("TypeBtn" + type, editor.warpBtn.transform, () => editor.WarpTypeChange(type));
+        }
+        editor.warpConnectBtn = Panel("WarpConnectBtn", out _, editor.ConnectWarp);
+        editor.warpDisConnectBtn = Panel("WarpDisConnectBtn", out _, editor.DisConnectWarp);
+        editor.openWallConnectBtn = Panel("OpenWallConnectBtn", out _, editor.ConnectOpenWall);
+        editor.openWallDisConnectBtn = Panel("OpenWallDisConnectBtn", out _, editor.DisConnectOpenWall);
 
         editor.editorPopUp = Ui("EditorPopUp", ui, false);
         editor.editorPopUpImage = UiWith<Image>("Image", editor.editorPopUp.transform);
         editor.editorPopUpText = UiWith<TextMeshProUGUI>("Text", editor.editorPopUp.transform);
         editor.editorPopUpYesButton = Btn("YesButton", editor.editorPopUp.transform).GetComponent<Button>();
         editor.registPopUp = Ui("RegistPopUp", ui, false);
-        Btn("RegistButton", editor.registPopUp.transform, editor.MapPlay);
+        Btns(editor.registPopUp.transform, ("RegistButton", editor.MapPlay), ("CloseBtn", editor.OpenRegistButton));
 
         editor.tutorialBook = Ui("TutorialBook", ui, false);
         editor.book = Ui("Book", editor.tutorialBook.transform).transform;
+        Btn("CloseBtn", editor.tutorialBook.transform, editor.OpenTutorialBook);
+        // The book's tabs, and per tab a list of items that each open their page.
+        var guide = editor.book.gameObject.AddComponent<TutorialBook>();
+        GameObject List(string name, int count, Action<int> click, out Image[] backgrounds, out GameObject[] pages)
+        {
+            var list = Ui(name + "List", editor.book, name == "Character");
+            backgrounds = new Image[count];
+            pages = new GameObject[count];
+            for (int i = 0; i < count; i++)
+            {
+                int n = i;
+                backgrounds[i] = Btn(name + i, list.transform, () => click(n)).GetComponent<Image>();
+                pages[i] = Ui(name + "Page" + i, editor.book, false);
+            }
+            return list;
+        }
+        guide.characterList = List("Character", MapInfo.CharacterMax, guide.ClickCharacter, out guide.characterBackGround, out guide.characterPages);
+        guide.blockList = List("Block", MapInfo.BlockMax, guide.ClickBlock, out guide.blockBackGround, out guide.blockPages);
+        guide.triggerList = List("Trigger", MapInfo.TriggerMax, guide.ClickTrigger, out guide.triggerBackGround, out guide.triggerPages);
+        for (int i = 0; i < 3; i++)
+        {
+            int tab = i;
+            Btn("Tab" + tab, editor.book, () => guide.ClickTab(tab));
+        }
         editor.tutorial = Ui("Tutorial", ui, false);
         editor.tutorialPage = new CanvasGroup[7];
         editor.tutorialPageButton = new Button[7];
@@ -185,6 +241,9 @@ public static partial class Scenes
         inventory.equipListCharacter = Items("EquipCharacter", inventory.transform, 1, 5, inventory.ClickEquipCharacter);
         inventory.equipListBlock = Items("EquipBlock", inventory.transform, 4, 5, inventory.ClickEquipBlock);
         inventory.equipListTrigger = Items("EquipTrigger", inventory.transform, 6, 5, inventory.ClickEquipTrigger);
+        Btn("CloseBtn", inventory.characterInventory, editor.ClickInventoryCharacter);
+        Btn("CloseBtn", inventory.blockInventory, editor.ClickInventoryBlock);
+        Btn("CloseBtn", inventory.triggerInventory, editor.ClickInventoryTrigger);
 
         Go("MapEditorSoundManager").AddComponent<MapEditorSoundManager>();
 
@@ -300,7 +359,7 @@ public static partial class Scenes
         mapInfo.jumpingBlockObj = Prefab<Jumping>("JumpingBlock", "Jumping").gameObject;
         mapInfo.movingBlockObj = Prefab<MovingBlock>("MovingBlock", "Moving").gameObject;
         mapInfo.inclineObj = Prefab<Transform>("Incline", "Incline").gameObject;
-        var goal = Prefab<MapEditorGoal>("MapEditorGoal", "MapEditorGoal", 1);
+        var goal = Outline(Prefab<MapEditorGoal>("MapEditorGoal", "MapEditorGoal", 1));
         goal.crystal = Child<Transform>(goal, "Crystal");
         mapInfo.mapEditorGoalObj = goal.gameObject;
         var wall = Outline(Prefab<Wall>("Wall", "Wall", 2, 4));
@@ -333,7 +392,7 @@ public static partial class Scenes
         golem._audio = golem.gameObject.AddComponent<AudioSource>();
         Body(golem);
         mapInfo.golemObj = golem.gameObject;
-        var openWall = Prefab<OpenWall>("OpenWall", "OpenWall");
+        var openWall = Outline(Prefab<OpenWall>("OpenWall", "OpenWall"));
         openWall.col = openWall.GetComponent<Collider>();
         openWall.gate = Go("Gate", openWall.transform);
         openWall._audio = openWall.gameObject.AddComponent<AudioSource>();

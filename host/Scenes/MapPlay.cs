@@ -1,6 +1,8 @@
 using System;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -124,9 +126,26 @@ public static partial class Scenes
         }
         game.disableUI = new[] { Ui("Disable0", ui, false), Ui("Disable1", ui, false) };
 
-        var vote = game.gameObject.AddComponent<MapVote>();
-        vote.voteImage = new Image[4];
-        for (int i = 0; i < 4; i++) vote.voteImage[i] = UiButton("Vote" + i, clearUI.transform).GetComponent<Image>();
+        // The clear screen: the owner's try asks to register the map; another's planet takes the
+        // votes and sends them with the clear.
+        if (SceneManager.GetActiveScene().name == "MapRegist")
+        {
+            UiButton("YesBtn", clearUI.transform).onClick.AddListener(() => game.Regist(true));
+            UiButton("NoBtn", clearUI.transform).onClick.AddListener(() => game.Regist(false));
+        }
+        else
+        {
+            var vote = game.gameObject.AddComponent<MapVote>();
+            UnityAction[] votes = { vote.ClickLike, vote.ClickUnlike, vote.ClickHard, vote.ClickEasy };
+            vote.voteImage = new Image[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var button = UiButton("Vote" + i, clearUI.transform);
+                button.onClick.AddListener(votes[i]);
+                vote.voteImage[i] = button.GetComponent<Image>();
+            }
+            UiButton("OkBtn", clearUI.transform).onClick.AddListener(game.Vote);
+        }
 
         // Its Start reads the StageManager that GameManager's Start makes when none is kept.
         Go("GameSoundManager").AddComponent<GameSoundManager>();

@@ -2,9 +2,10 @@ using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
-// The map editor as a user works it: taps on the board and the buttons' own methods.
+// The map editor as a user works it: taps on the board and the buttons the editor shows.
 public class MapEditorTests
 {
     static MapEditor Editor => MapEditor.Instance;
@@ -32,6 +33,14 @@ public class MapEditorTests
         }
         Input.SetTouches();
         Engine.Step();
+    }
+
+    // Presses a button that is shown: the panel itself or its child of that name.
+    static void Press(GameObject panel, string name = null)
+    {
+        var button = name == null ? panel.transform : panel.transform.Find(name);
+        Assert.True(button.gameObject.activeInHierarchy, button.name);
+        button.GetComponent<Button>().onClick.Invoke();
     }
 
     // Picks a piece as its inventory button does and taps where it goes, on the grid (y -0.9)
@@ -95,24 +104,45 @@ public class MapEditorTests
         Tap(9, 1, 9);
         var altar = Editor.GetSelectTrigger();
         Assert.Equal("RainAltar", altar.tag);
-        Editor.TriggerRotateLeft();
+        Press(Editor.triggerBtn, "RotateLeftBtn");
         Engine.Run(0.5f);
         Assert.Equal(90, Mathf.Round(altar.eulerAngles.y));
-        Editor.TriggerMove();
+        Press(Editor.triggerBtn, "MoveBtn");
         Tap(5, 1, 5);
         Assert.Equal(new Vector3(5, 1, 5), altar.position);
         Assert.Equal(NodeTrigger.RainAltar, Grid.GetNode(altar.position).GetNodeTrigger());
 
         // A tier 3 planet builds up to height 4: a block goes on the desert block the altar left.
         User.Instance.SetMapTier(3);
-        Editor.GridUp();
+        Press(Editor.mapBtns, "GridUpBtn");
         Engine.Run(0.5f);
         Place(() => Editor.SetObjectBlock(0), 9, 1, 9);
         Editor.SetObjectBlock(0);
         Assert.Equal(2, Grid.GetNode(new Vector3(9, 0, 9)).GetFloor());
-        Editor.GridDown();
+        Press(Editor.mapBtns, "GridDownBtn");
         Engine.Run(0.5f);
         Assert.Equal(0, Editor._gridObj.position.y);
+    }
+
+    [Fact]
+    public void TheGoalAndAnOpenWallAreSelectedAndTheGoalMovesByItsButton()
+    {
+        Open();
+        Tap(7, 1, 5);
+        var goal = Editor.GetSelectTrigger();
+        Assert.Same(Grid.mapEditorGoal.transform, goal);
+        Press(Editor.triggerBtnNoRotate, "MoveBtn");
+        Tap(5, 1, 5);
+        Assert.Equal(new Vector3(5, 1, 5), goal.position);
+        Assert.Equal(NodeTrigger.MapEditorGoal, Grid.GetNode(goal.position).GetNodeTrigger());
+
+        // An open wall where the goal stood is selected, and after it the goal again.
+        Place(() => Editor.SetObjectTrigger(6), 7, 1, 5);
+        Editor.ReturnType();
+        Tap(7, 1, 5);
+        Assert.Equal("OpenWall", Editor.GetSelectTrigger().tag);
+        Tap(5, 1, 5);
+        Assert.Same(goal, Editor.GetSelectTrigger());
     }
 
     [Fact]
@@ -126,20 +156,23 @@ public class MapEditorTests
         Place(() => Editor.SetObjectTrigger(12), 11, 1, 9);
         Editor.ReturnType();
 
+        // Each selection shows its panel, whose - and + buttons step the time.
         Tap(5, 1, 13);
-        Editor.WaterTime(1);
-        Editor.WaterTime(1);
+        Press(Editor.waterBtn, "PlusBtn");
+        Press(Editor.waterBtn, "PlusBtn");
         Assert.Equal("5", Editor.waterTime.text);
         Tap(9, 0.5f, 13);
-        Editor.DropTileTime(-2);
+        Press(Editor.dropTileBtn, "MinusBtn");
+        Press(Editor.dropTileBtn, "MinusBtn");
         Assert.Equal("3", Editor.dropTileTime.text);
         Tap(9, 1, 9);
-        Editor.InkPotTime(2);
+        Press(Editor.inkPotBtn, "PlusBtn");
+        Press(Editor.inkPotBtn, "PlusBtn");
         Assert.Equal("12", Editor.inkPotTime.text);
         Tap(11, 1, 9);
-        Editor.RainAltarTime(-1);
+        Press(Editor.rainAltarBtn, "MinusBtn");
         Assert.Equal("9", Editor.rainAltarTime.text);
-        Editor.PenSetting(1);
+        Press(Editor.editorBtns.gameObject, "PlusBtn");
         Assert.Equal("11", Editor.penText.text);
 
         Editor.SaveMapInfo();
@@ -167,22 +200,22 @@ public class MapEditorTests
 
         // Each link: select by a tap, press the link button, tap the other end.
         Tap(5, 1, 9);
-        Editor.ConnectWarp();
+        Press(Editor.warpConnectBtn);
         Tap(9, 1, 9);
         Assert.Same(Warp(9), Warp(5).connectWarp);
 
         Tap(11, 1, 9);
-        Editor.ConnectAltar();
+        Press(Editor.golemConnectBtn);
         Tap(13, 1, 9);
         Assert.Same(Grid.fireAltarList[0].GetComponent<Altar>(), Grid.golemList[0].GetComponent<Golem>().altar[0]);
 
         Tap(9, 1, 13);
-        Editor.ConnectOpenWall();
+        Press(Editor.openWallConnectBtn);
         Tap(5, 1, 13);
         Assert.Same(Grid.openWallList[0], Grid.openWallButtonList[0].GetComponent<OpenWallButton>().openWall);
 
         Tap(13, 0.5f, 13);
-        Editor.movingBlockTurningPoint();
+        Press(Editor.movingBlockBtn);
         Tap(15, -0.9f, 13);
         Assert.Equal(new Vector3(15, 0, 13), Grid.movingBlockList[0].GetComponent<MovingBlock>().goalPosition);
         Assert.Single(Editor.movingBlockTurnPointList);
@@ -202,14 +235,14 @@ public class MapEditorTests
         Tap(13, 1, 9);
         Editor.ReturnType();
         Tap(9, 1, 9);
-        Editor.ConnectAltar();
+        Press(Editor.golemConnectBtn);
         Tap(11, 1, 9);
         // A loaded map can link a golem to two altars (MapInfo.SetMap); the editor's button links one.
         var golem = Grid.golemList[0].GetComponent<Golem>();
         golem.altar = new[] { golem.altar[0], Grid.GetNode(new Vector3(13, 1, 9)).triggerObj.GetComponent<Altar>() };
 
         Tap(11, 1, 9);
-        Editor.EraseObj();
+        Press(Editor.triggerBtn, "EraseBtn");
         Editor.SaveMapInfo();
         Assert.Equal(new Vector3(13, 1, 9), Assert.Single(golem.altar).transform.position);
         Assert.Contains("Golem_9,1,9", User.Instance.GetUserTempMapInfo(0));
@@ -224,7 +257,7 @@ public class MapEditorTests
         Tap(11, 1, 9);
         Editor.ReturnType();
         Tap(9, 1, 9);
-        Editor.ConnectWarp();
+        Press(Editor.warpConnectBtn);
         Tap(11, 1, 9);
         Editor.EditorButton(1);
         Editor.editorPopUpYesButton.onClick.Invoke();
@@ -255,14 +288,15 @@ public class MapEditorTests
     {
         Open();
         var inventory = MapEditorInventory.Instance;
-        Editor.ClickInventoryBlock();
+        Press(Editor.blockOpenBtn);
         inventory.ClickItemBlock(5);
-        Editor.ClickInventoryBlock();
-        Editor.ClickInventoryTrigger();
+        Press(inventory.blockInventory.gameObject, "CloseBtn");
+        Press(Editor.triggerOpenBtn);
         inventory.ClickItemTrigger(8);
         inventory.ClickItemTrigger(4);
         inventory.ClickItemTrigger(8);
-        Editor.ClickInventoryTrigger();
+        Press(inventory.triggerInventory.gameObject, "CloseBtn");
+        Assert.True(Editor.blockOpenBtn.activeSelf && Editor.triggerOpenBtn.activeSelf);
         Assert.Equal("5;-1;-1;-1", ObscuredPrefs.GetString("EquipInfoBlock"));
         Assert.Equal("-1;4;-1;-1;-1;-1", ObscuredPrefs.GetString("EquipInfoTrigger"));
 
@@ -308,8 +342,8 @@ public class MapEditorTests
         Open();
         Row(9, 9);
         Place(() => Editor.SetObjectCharacter(1), 9, 1, 9);
-        Editor.OpenRegistButton();
-        Editor.MapPlay();
+        Press(Editor.upperBar.gameObject, "RegistOpenBtn");
+        Press(Editor.registPopUp, "RegistButton");
         Engine.Run(0.6f);
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
         Assert.Contains("Duckchun_9,1,9", User.Instance.GetPlayMapInfo());

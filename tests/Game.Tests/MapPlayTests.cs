@@ -1,10 +1,13 @@
+using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MapPlayTests
+public class MapPlayTests : IDisposable
 {
+    public void Dispose() { GameServer.Stop(); Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+
     // The map User holds is played and its start button pressed.
     internal static void Play(string map)
     {
@@ -271,5 +274,76 @@ public class MapPlayTests
         Engine.Run(1);
         Near(focused, cam.transform.position);
         Assert.Equal(8.5f, cam.orthographicSize, 2);
+    }
+
+    // A start on a new device against the game's server stand-in (started empty on a free port
+    // at the first start of a test), signed in as that user if one is named.
+    static string Login(string uid = null)
+    {
+        if (Environment.GetEnvironmentVariable("GAME_SERVER") == null)
+            Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + GameServer.Start(0));
+        Run.Start("000_Initialization", 0);
+        Engine.Step();
+        if (uid != null) User.Instance.SetUserID(uid);
+        Engine.Run(1);
+        return User.Instance.GetUserID();
+    }
+
+    // A new user who has named slot 0 "Pebble".
+    static string Owner()
+    {
+        string uid = Login();
+        User.Instance.SetChoiceMyNumber(0);
+        ServerInterface_Secure.Instance.CreateNick("Pebble");
+        Engine.Run(0.2f);
+        return uid;
+    }
+
+    // Plays the map in the scene up to its goal and on to the clear screen.
+    static void Clear(string scene, string map)
+    {
+        User.Instance.SetPlayMapInfo(map);
+        SceneManager.LoadScene(scene);
+        Engine.Run(1);
+        Press(Game.startUI.transform.Find("Button"), 2);
+        Tap(GridManager.Instance.mapEditorGoal, 1);
+        Until(() => Game.clearUI.activeSelf);
+    }
+
+    [Fact]
+    public void TheClearScreenOfTheOwnersTryRegistersTheMap()
+    {
+        string owner = Owner(), map = User.Instance.GetUserTempMapInfo(0);
+        Clear("MapRegist", map);
+        Press(Game.clearUI.transform.Find("YesBtn"), 2);
+        Until(() => Scene == "001_Intro");
+
+        Login();
+        ServerInterface_Secure.Instance.EnterFriendMap("Pebble");
+        Engine.Run(0.2f);
+        Assert.Equal(owner, (string)User.Instance.GetFriendID());
+        Assert.Equal(map, User.Instance.GetFriendMapInfo());
+    }
+
+    [Fact]
+    public void TheClearScreenOfAnothersPlanetSendsTheClearAndTheVotes()
+    {
+        string owner = Owner();
+        ServerInterface_Secure.Instance.RegistMap();
+        Engine.Run(0.2f);
+        Login();
+        ServerInterface_Secure.Instance.EnterRandomMap(0);
+        Engine.Run(0.2f);
+        User.Instance.SetChoiceRandomNumber(0);
+        Clear("MapPlay", User.Instance.GetRandomMapInfo(0));
+        Press(Game.clearUI.transform.Find("Vote0"));
+        Press(Game.clearUI.transform.Find("Vote3"));
+        Press(Game.clearUI.transform.Find("OkBtn"), 2);
+        Until(() => Scene == "001_Intro");
+
+        Login(owner);
+        Assert.Equal(1, (int)User.Instance.GetClear(0));
+        Assert.Equal(1, (int)User.Instance.GetVoteLike(0));
+        Assert.Equal(1, (int)User.Instance.GetVoteEasy(0));
     }
 }
