@@ -47,6 +47,7 @@ public static partial class Scenes
             var button = Ui("RecButton", r.transform, false);
             button.AddComponent<Image>();
             r._recButton = button.AddComponent<Button>();
+            r._recButton.onClick.AddListener(r.ActiveRec);
         });
         Service<ServerInterface_Secure>();
         Service<GooglePlugInManager>();

@@ -21,15 +21,16 @@ public static partial class Scenes
             roots.Add(g);
             return g;
         }
-        Button Btn(string name, Transform parent, UnityAction call, string label = null)
+        Button Btn(string name, Transform parent, UnityAction call, string label = null, bool active = true)
         {
-            var b = UiWith<Image>(name, parent).gameObject.AddComponent<Button>();
+            var b = UiWith<Image>(name, parent, active).gameObject.AddComponent<Button>();
             if (call != null) b.onClick.AddListener(call);
             if (label != null) UiWith<TextMeshProUGUI>(label, b.transform);
             return b;
         }
         // What the inspector holds: each serialized engine-typed field still unset gets a blank
-        // placeholder under the component (an unsized array 8 of them); canvas groups start clear.
+        // placeholder under the component (an unsized array 8 of them); canvas groups start clear,
+        // taking no touch until the code fades them in.
         object Blank(Type t, string name, Transform parent, bool active)
         {
             if (t == typeof(GameObject)) return Ui(name, parent, active);
@@ -37,9 +38,10 @@ public static partial class Scenes
             var g = Ui(name, parent);
             if (typeof(Transform).IsAssignableFrom(t)) return g.transform;
             var c = g.AddComponent(t);
-            if (c is CanvasGroup group) group.alpha = 0;
+            if (c is CanvasGroup group) { group.alpha = 0; group.blocksRaycasts = false; }
             return c;
         }
+        CanvasGroup Group(string name, Transform parent) => (CanvasGroup)Blank(typeof(CanvasGroup), name, parent, true);
         void Fill(Component c, bool objectsActive = true)
         {
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -97,17 +99,20 @@ public static partial class Scenes
         touch._blackhole = Body("BlackHole", "BlackHole", new Vector3(-1.2f, 2, 0), 0.5f);
         Body("Satellite", "Satellite", new Vector3(1.2f, 2, 0), 0.5f);
 
-        // Stage buttons (a first touch selects, a second enters), children in the order
-        // IntroManager reads them, and the level buttons.
+        // Stage buttons (a first touch selects, a second enters), in the section's group, children in
+        // the order IntroManager reads them, built switched off: InitSection switches on the open
+        // ones. The zoomed-in section's window holds the level buttons and the reward button.
         var u = ui.transform;
         ui.AddComponent<Canvas>();
         string[] parts = { "Aura", "Open", "Lock", "Easy", "Normal", "Hard", "OutLine", "Number", "Name", "Reward", "RewardText" };
         Transform[] Stages(Section section, int count)
         {
             var r = new Transform[count];
+            var group = (intro._stageGroup[(int)section] = Group(section + "Stages", u)).transform;
             for (int i = 0; i < count; i++)
             {
-                var b = Btn(section.ToString() + (i + 1), u, null);
+                var b = Btn(section.ToString() + (i + 1), group, null);
+                b.enabled = false;
                 var stage = b.gameObject.AddComponent<Stage>();
                 stage.section = section;
                 stage.localStage = i + 1;
@@ -128,12 +133,14 @@ public static partial class Scenes
         intro.lavaStage = Stages(Section.Lava, 8);
         intro.iceStage = Stages(Section.Ice, 6);
         intro.chaosStage = Stages(Section.Chaos, 5);
+        var zoomed = (intro._worldSectionGroup = Group("WorldSection", u)).transform;
+        Btn("RewardBtn", zoomed, intro.ShowStageReward);
         intro.selectLevels = new Image[3];
         intro.selectLevelText = new TextMeshProUGUI[3];
         for (int i = 0; i < 3; i++)
         {
             int level = i;
-            var b = Btn(((Level)i).ToString(), u, null, "Text");
+            var b = Btn(((Level)i).ToString(), zoomed, null, "Text");
             var stage = b.gameObject.AddComponent<Stage>();
             b.onClick.AddListener(() => stage.SelectLevel(level));
             intro.selectLevels[i] = b.GetComponent<Image>();
@@ -168,8 +175,9 @@ public static partial class Scenes
         Btn("RecordActiveBtn", rec, setting.RecordingActive);
         setting._faceCamButton = Btn("FaceCamBtn", rec, setting.FaceCamToggle);
         setting._micButton = Btn("MicBtn", rec, setting.AudioToggle);
+        Btn("Return", rec, setting.RecordingWindow);
 
-        // Popups, the map editor's slots and the title.
+        // The popups of a skin to buy and of a map to name.
         var buy = (intro.skinPurchasePopup = Ui("SkinPurchasePopup", u, false)).transform;
         intro.skinPurchaseInfoText = UiWith<TextMeshProUGUI>("Info", buy);
         intro.skinPurchasePirceText = UiWith<TextMeshProUGUI>("Price", buy);
@@ -180,11 +188,100 @@ public static partial class Scenes
         intro.nicknameNotice = UiWith<TextMeshProUGUI>("Notice", nick);
         intro.nicknameButton = Btn("Confirm", nick, intro.CreateNickname);
         Btn("Cancel", nick, intro.OpenMapname);
+
+        // The lobby's buttons; the achievement and link buttons stay hidden until authenticatedCheck
+        // shows the one that fits the sign-in.
+        var bottom = intro._bottomButtons = Ui("BottomButtons", (intro._buttonGroup = Group("Buttons", u)).transform).transform;
+        Btn("StoreBtn", bottom, intro.OpenStore);
+        Btn("HomepageBtn", bottom, intro.OpenHomepageWindow);
+        intro.achievemnetBtn = Btn("AchievementBtn", bottom, intro.OpenAchievement, active: false).transform;
+        intro.linkBtn = Btn("LinkBtn", bottom, intro.LogIn, active: false).transform;
+
+        // The store: the ad entry and a crystal pack each open their purchase window (0 the ad,
+        // 1..6 the packs, 7 the notice that no ad came).
+        var store = (intro.playStoreWindow = Ui("PlayStoreWindow", u, false)).transform;
+        Btn("Close", store, intro.OpenStore);
+        var crystals = intro.playStoreCrystalWindow = Ui("Crystals", store).transform;
+        intro.playStoreAdsText = Btn("Ads", crystals, () => intro.OpenPurchase(0), "Text").GetComponentInChildren<TextMeshProUGUI>(true);
+        string[] packs = { GooglePlugInManager.cash3000, GooglePlugInManager.cash5000, GooglePlugInManager.cash10000,
+            GooglePlugInManager.cash30000, GooglePlugInManager.cash50000, GooglePlugInManager.cash100000 };
+        intro.playStorePurchaseWindow = new GameObject[8];
+        for (int i = 0; i < 8; i++)
+        {
+            int index = i;
+            var w = (intro.playStorePurchaseWindow[i] = Ui("Purchase" + i, store, false)).transform;
+            if (i == 0) Btn("Watch", w, intro.CrystalAds);
+            else if (i < 7)
+            {
+                string product = packs[i - 1];
+                Btn(product, crystals, () => intro.OpenPurchase(index));
+                Btn("Buy", w, () => intro.PurchaseInApp(product));
+            }
+            Btn("Close", w, intro.ClosePurchase);
+        }
+
+        // Notices and links.
+        var popUp = UiWith<PopUp>("PopUp", u, false);
+        intro._popUp = popUp.gameObject;
+        intro._popUpText = UiWith<TextMeshProUGUI>("Text", popUp.transform);
+        Btn("Close", popUp.transform, popUp.CloseWindow);
+        var notice = (intro.noticeWindow = Ui("NoticeWindow", u, false)).transform;
+        intro.noticeText = UiWith<TextMeshProUGUI>("Text", notice);
+        Btn("Close", notice, intro.CloseNotice);
+        var home = (intro.homePageWindow = Ui("HomePageWindow", u, false)).transform;
+        Btn("Homepage", home, intro.OpenHomepage);
+        Btn("Close", home, intro.OpenHomepageWindow);
+        var review = (intro.reviewWindow = Ui("ReviewWindow", u, false)).transform;
+        Btn("Review", review, intro.GoToReview);
+        Btn("Later", review, intro.OpenReview);
+
+        // The black hole's tabs, each a group that ZoomInBlackSection fades in: my maps (edit,
+        // rename, the tiers, a locked slot's card that sells the slot), random maps and a friend's.
+        var black = (intro._blackButtonGroup = Group("BlackButtons", u)).transform;
+        intro._blackSectionGroup = new CanvasGroup[3];
+        intro._blackTabImages = new Image[3];
+        for (int i = 0; i < 3; i++)
+        {
+            int tab = i;
+            intro._blackTabImages[i] = Btn("Tab" + i, black, () => intro.ZoomInBlackSection(tab)).GetComponent<Image>();
+            intro._blackSectionGroup[i] = Group("BlackSection" + i, black);
+        }
+        var mine = intro._blackSectionGroup[0].transform;
+        Btn("TierBtn", mine, intro.OpenTierSystem);
+        intro.myCard = new GameObject[2];
+        intro.lockCard = new GameObject[2];
+        intro.blackholeMyPlanetText = new Text[3];
         for (int i = 0; i < 3; i++)
         {
             int slot = i;
-            Btn("MapEditBtn" + i, u, () => intro.EnterMapEditor(slot));
+            var card = i == 0 ? Ui("MyCard0", mine).transform : (intro.myCard[i - 1] = Ui("MyCard" + i, mine, false)).transform;
+            if (i > 0) intro.lockCard[i - 1] = Btn("LockCard" + i, mine, intro.OpenPurchaseSlotPopUp).gameObject;
+            intro.blackholeMyPlanetText[i] = UiWith<Text>("Name", card);
+            Btn("MapEditBtn" + i, card, () => intro.EnterMapEditor(slot));
+            Btn("Rename", card, () => intro.OpenResetMapname(slot));
         }
+        var slotBuy = (intro.purchaseSlotPopup = Ui("PurchaseSlotPopup", u, false)).transform;
+        intro.purchaseSlotPopUpText = UiWith<TextMeshProUGUI>("Price", slotBuy);
+        Btn("Yes", slotBuy, intro.AddMapSlot);
+        Btn("No", slotBuy, intro.OpenPurchaseSlotPopUp);
+        var random = intro._blackSectionGroup[1].transform;
+        Btn("Refresh", random, intro.RefreshRandomMap);
+        intro._userMapCards = new Transform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            int number = i;
+            intro._userMapCards[i] = Btn("RandomCard" + i, random, () => intro.GoToRandomMapPlay(number)).transform;
+            intro.randomPlanetText[i] = UiWith<Text>("Name", intro._userMapCards[i]);
+        }
+        var friend = intro._blackSectionGroup[2].transform;
+        var search = (intro.friendSearchPopup = Ui("FriendSearch", friend)).transform;
+        intro.friendNickNameInput = UiWith<InputField>("MapName", search);
+        Btn("Search", search, intro.EnterFriendMap);
+        var found = (intro.friendCard = Ui("FriendCard", friend, false)).transform;
+        intro.friendPlanetText = UiWith<Text>("Name", found);
+        Btn("Play", found, intro.GoToFriendMapPlay);
+
+        // The title.
         intro._titleImage = UiWith<Image>("Title", u);
         Fill(intro._titleImage.gameObject.AddComponent<TitleChange>());
         Fill(intro, false);

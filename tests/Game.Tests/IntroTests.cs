@@ -16,9 +16,14 @@ public class IntroTests
         return IntroManager.Instance;
     }
 
+    // A finger presses a button only where it is shown and switched on, under groups that take touches.
     static void Click(Component c)
     {
-        c.GetComponent<Button>().onClick.Invoke();
+        var b = c.GetComponent<Button>();
+        bool shown = b.isActiveAndEnabled && b.interactable;
+        for (var t = b.transform; t != null; t = t.parent)
+            shown &= t.GetComponent<CanvasGroup>() is not { blocksRaycasts: false };
+        if (shown) b.onClick.Invoke();
         Engine.Run(0.2f);
     }
 
@@ -35,12 +40,19 @@ public class IntroTests
     // The opening is skipped and the title touched: the lobby, whose touches start a second later.
     static IntroManager Lobby()
     {
-        var intro = Launch();
+        Launch();
+        return Enter();
+    }
+
+    static IntroManager Enter()
+    {
         Click(UnityEngine.Object.FindObjectOfType<Opening>()._skipButton.transform);
         Engine.Run(3.5f);
         Tap(new Vector3(Screen.width / 2, Screen.height / 2));
-        return intro;
+        return IntroManager.Instance;
     }
+
+    static string Active => SceneManager.GetActiveScene().name;
 
     [Fact]
     public void OpeningPlaysOnFirstLaunchAndNotWhenTheIntroOpensAgain()
@@ -143,6 +155,7 @@ public class IntroTests
         Click(edit);
         Assert.True(intro.nicknameWindow.activeSelf);
         intro.nicknameInputField.text = "Planet";
+        Engine.Step();   // the name check switches the button on at the next frame
         Click(intro.nicknameButton);
         Assert.False(intro.nicknameWindow.activeSelf);
         Assert.Equal("Planet", (string)User.Instance.GetMapname(0));
@@ -156,5 +169,116 @@ public class IntroTests
         Assert.Null(SoundManager.Instance.bgmAudio.clip);
         Engine.Run(3f);
         Assert.Equal("MapEditor", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void AStoreBuyStaysUnpaidAndAnAdThatDoesNotComeOpensTheNotice()
+    {
+        var intro = Lobby();
+        Click(intro._bottomButtons.Find("StoreBtn"));
+        Assert.True(intro.playStoreWindow.activeSelf);
+        Click(intro.playStoreCrystalWindow.Find("cash3000"));
+        var pack = intro.playStorePurchaseWindow[1];
+        Assert.True(pack.activeSelf);
+        Click(pack.transform.Find("Buy"));
+        Engine.Run(1f);
+        Assert.Equal(0, (int)User.Instance.GetUserCrystal());
+        Assert.Equal("0", intro.crystalText.text);
+
+        Click(intro.playStoreAdsText.transform.parent);
+        Click(intro.playStorePurchaseWindow[0].transform.Find("Watch"));
+        Assert.True(intro.playStorePurchaseWindow[7].activeSelf);
+        Assert.False(pack.activeSelf);
+        Assert.Equal(0, (int)User.Instance.GetUserCrystal());
+    }
+
+    [Fact]
+    public void AnotherUsersMapOpensMapPlayFromARandomCardAndByItsName()
+    {
+        // Three users each register the map drafted in their first slot; then a new user comes.
+        Launch();
+        string[] names = { "Pebble", "Cobble", "Gravel" };
+        string map = null;
+        foreach (string name in names)
+        {
+            User.Instance.SetChoiceMyNumber(0);
+            ServerInterface_Secure.Instance.CreateNick(name);
+            ServerInterface_Secure.Instance.RegistMap();
+            Engine.Run(0.2f);
+            Assert.True(map == null || map == User.Instance.GetUserTempMapInfo(0));
+            map = User.Instance.GetUserTempMapInfo(0);
+            Run.Start("000_Initialization", 1f);
+        }
+        var intro = Enter();
+        TapOn("BlackHole");
+        Click(intro._blackTabImages[1]);
+        Engine.Run(1f);
+        Assert.Contains(intro.randomPlanetText[0].text.Trim('[', ']'), names);
+        Click(intro._userMapCards[0]);
+        Engine.Run(4.5f);
+        Assert.Equal("MapPlay", Active);
+        Assert.Equal(map, User.Instance.GetPlayMapInfo());
+
+        Run.Start("000_Initialization", 1f);
+        intro = Enter();
+        TapOn("BlackHole");
+        Click(intro._blackTabImages[2]);
+        Engine.Run(1f);
+        intro.friendNickNameInput.text = "Cobble";
+        Click(intro.friendSearchPopup.transform.Find("Search"));
+        Assert.Equal("[Cobble]", intro.friendPlanetText.text);
+        Click(intro.friendCard.transform.Find("Play"));
+        Engine.Run(4.5f);
+        Assert.Equal("MapPlay", Active);
+        Assert.Equal(map, User.Instance.GetPlayMapInfo());
+    }
+
+    [Fact]
+    public void ALockedSlotIsBoughtWithCrystals()
+    {
+        var intro = Lobby();
+        ServerInterface_Secure.Instance.ChangeCrystal(600, 0);
+        Engine.Run(0.2f);
+        TapOn("BlackHole");
+        Click(intro.lockCard[0].transform);
+        Assert.Equal("<sprite=0>X 500 Use", intro.purchaseSlotPopUpText.text);
+        Click(intro.purchaseSlotPopup.transform.Find("Yes"));
+        Assert.Equal(100, (int)User.Instance.GetUserCrystal());
+        Assert.Equal(2, (int)User.Instance.GetUserMapSlot());
+        Assert.True(intro.myCard[0].activeSelf);
+        Assert.False(intro.lockCard[0].activeSelf);
+    }
+
+    [Fact]
+    public void ALockedStageIsNotEntered()
+    {
+        var intro = Lobby();
+        TapOn("Section");
+        Tap(Camera.main.WorldToScreenPoint(GameObject.Find("GrassLand").transform.position));
+        Click(intro.grassStage[0]);
+        Assert.Equal(1, StageManager.Instance.GetSelectStage());
+        Click(intro.grassStage[4]);
+        Click(intro.grassStage[4]);
+        Assert.Equal(1, StageManager.Instance.GetSelectStage());
+        Assert.Equal("001_Intro", Active);
+    }
+
+    [Fact]
+    public void TheRecordButtonStartsAndStopsARecording()
+    {
+        var intro = Lobby();
+        var setting = intro.settingWindow.GetComponent<Setting>();
+        Click(intro.settingBtn);
+        Engine.Run(1f);
+        Click(setting._recordBtn);
+        Click(setting._recordActiveBtn);
+        Click(intro.recordWindow.transform.Find("Return"));
+        Assert.True(intro.settingWindow.activeSelf);
+        var rec = RecordManager.Instance._recButton;
+        Click(rec);
+        Assert.True(Services.VideoRecorder.isRecording);
+        Click(rec);
+        Assert.False(Services.VideoRecorder.isRecording);
+        Assert.True(Services.VideoRecorder.hasVideo);
     }
 }
