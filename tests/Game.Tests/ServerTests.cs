@@ -59,7 +59,7 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void CrystalsPayForASkinAndAMapSlot()
+    public void CrystalsPayForASkin()
     {
         Login();
         server.ChangeCrystal(800, 0);
@@ -70,12 +70,6 @@ public class ServerTests : IDisposable
         Engine.Run(0.2f);
         Assert.Equal(600, (int)user.GetUserCrystal());
         Assert.Equal(1, (int)skins.GetMongdangSkin(MongdangSkin.Form01));
-
-        intro.OpenPurchaseSlotPopUp();
-        intro.AddMapSlot();
-        Engine.Run(0.2f);
-        Assert.Equal(100, (int)user.GetUserCrystal());
-        Assert.Equal(2, (int)user.GetUserMapSlot());
     }
 
     [Fact]

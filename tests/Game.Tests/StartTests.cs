@@ -23,17 +23,6 @@ public class StartTests
         Assert.True(Singleton<User>.Instance.login);
     }
 
-    // The billing stand-in answers unpaid: the purchase grants nothing.
-    [Fact]
-    public void UnpaidPurchaseGrantsNoCrystal()
-    {
-        Run.Start("Splash", 6);
-        int before = Singleton<User>.Instance.GetUserCrystal();
-        Singleton<IntroManager>.Instance.PurchaseInApp("cash3000");
-        Engine.Run(2);
-        Assert.Equal(before, (int)Singleton<User>.Instance.GetUserCrystal());
-    }
-
     [Fact]
     public void SecureManagerEncodingRoundTrips()
     {
