@@ -908,6 +908,8 @@ public class GameManager : Singleton<GameManager> {
 
                 if(SceneManager.GetActiveScene().name != "MapRegist" && SceneManager.GetActiveScene().name != "MapPlay")
                     _stageManager.StageClear();
+                else if(SceneManager.GetActiveScene().name == "MapPlay")
+                    AchievementManager.Instance.MapEditorClear();
 
                 // 마지막 클리어시 엔딩스토리로 이동
                 if(_stageManager.GetSelectStage() == 43)
@@ -1875,6 +1877,7 @@ public class GameManager : Singleton<GameManager> {
         if(!Singleton<Manager>.Instance.GetBlackholeFriend())
         {
             Singleton<ServerInterface_Secure>.Instance.VoteMap("clear");
+            AchievementManager.Instance.MapEditorVote();
             MapVote vote = GetComponent<MapVote>();
 
             // The "clear" vote is always sent. Like and unlike exclude each other, and so do hard

@@ -1204,7 +1204,7 @@ public class IntroManager : Singleton<IntroManager>
         {
             OpenReview();
         }
-		else if (_mode == IntroMode.ZoomOut)
+		else if (_mode == IntroMode.ZoomIn)
 		{
 			_soundManager.PlayOneShotFX(Singleton<IntroSoundManager>.Instance.menuClick);
 			Map tempMap = _manager.GetCurrentMap();
@@ -3263,6 +3263,7 @@ public class IntroManager : Singleton<IntroManager>
 		_user.SetChoiceRandomNumber(number);
 		_user.SetPlayMapInfo(_user.GetRandomMapInfo(number));
 		Singleton<ServerInterface_Secure>.Instance.VisitMap();
+		AchievementManager.Instance.MapEditorRandom();
 		_manager.loadingSceneName = "MapPlay";
 		SceneManager.LoadScene("Loading");
 	}

@@ -186,7 +186,10 @@ public class Player : Character
         {
             if (endTrans.position != prevEndTrans.position || endTrans.tag.Equals("Box") || endTrans.tag.Equals("Wall"))
             {
-                pathArray.Clear();
+                if (pathArray == null)
+                    pathArray = new ArrayList();
+                else
+                    pathArray.Clear();
                 stateMachine.ChangeState(PlayerState.Move.instance);
             }
         }

@@ -339,6 +339,7 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
                 Singleton<SkinManager>.Instance.SetDuckchunSkin(skin, 0);
             }
             Singleton<SkinManager>.Instance.SetDuckchunSkin(DuckchunSkin.Default, 1);
+            Singleton<SkinManager>.Instance.SendMessage("SkinInit");
         }
         // 서버 처리에 문제가 생기지 않았다면....
         else {
@@ -357,6 +358,7 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
                 _user.SetUserBuyNumber(buynumber);
                 _user.SetUserCrystal(crystal);
                 _user.SetMapTier(mapTier);
+                _achievementManager.Tier();
 
                 ObscuredString mongdangSkin = SecureManager.TotalDecrypt(JData["MongdangSkin"].ToString());
                 print(mongdangSkin);
@@ -1510,6 +1512,7 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
                 _user.SetVoteHard(selectedNumber, 0);
                 _user.SetVoteLike(selectedNumber, 0);
                 _user.SetVoteUnlike(selectedNumber, 0);
+                _achievementManager.MapEditorRegistMap();
             }
         }
     }

@@ -6,8 +6,8 @@ public class SkinManager : Singleton<SkinManager>
     /// <summary>
     /// Ownership values per skin; a skin never set has no entry, so check HasKey before Get.
     /// </summary>
-    protected Dictionary<MongdangSkin, ObscuredInt> _mongdangSkinList = new Dictionary<MongdangSkin, ObscuredInt>();
-    protected Dictionary<DuckchunSkin, ObscuredInt> _duckchunSkinList = new Dictionary<DuckchunSkin, ObscuredInt>();
+    protected static Dictionary<MongdangSkin, ObscuredInt> _mongdangSkinList = new Dictionary<MongdangSkin, ObscuredInt>();
+    protected static Dictionary<DuckchunSkin, ObscuredInt> _duckchunSkinList = new Dictionary<DuckchunSkin, ObscuredInt>();
 
     /// <summary>
     /// Selections are static, so they survive this component being destroyed and recreated.

@@ -1128,7 +1128,8 @@ public class StageManager : Singleton<StageManager>
     public void SetUserStageClear(Section section, ObscuredString stage)
     {
         _userStageClear[(int) section] = stage;
-        ObscuredPrefs.SetString("StageClear" + section.ToString(), stage);
+        if (stage != null)
+            ObscuredPrefs.SetString("StageClear" + section.ToString(), stage);
     }
 
     // 세이브되어 있는 스테이지 클리어 정보에서 특정 스테이지 클리어를 확인하여 반환
