@@ -35,7 +35,15 @@ public class IntroTests
         Engine.Run(1.5f);
     }
 
-    static void TapOn(string tag) { Tap(Camera.main.WorldToScreenPoint(GameObject.FindWithTag(tag).transform.position)); }
+    static void TapOn(string name) { Tap(Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position)); }
+
+    static void Back()
+    {
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Step();
+        Input.SetKey(KeyCode.Escape, false);
+        Engine.Run(1.5f);
+    }
 
     // The opening is skipped and the title touched: the lobby, whose touches start a second later.
     static IntroManager Lobby()
@@ -218,6 +226,7 @@ public class IntroTests
         Engine.Run(4.5f);
         Assert.Equal("MapPlay", Active);
         Assert.Equal(map, User.Instance.GetPlayMapInfo());
+        Assert.Equal(1, ObscuredPrefs.GetInt("MapEditorRandom"));
 
         Run.Start("000_Initialization", 1f);
         intro = Enter();
@@ -253,8 +262,8 @@ public class IntroTests
     public void ALockedStageIsNotEntered()
     {
         var intro = Lobby();
-        TapOn("Section");
-        Tap(Camera.main.WorldToScreenPoint(GameObject.Find("GrassLand").transform.position));
+        TapOn("Planet");
+        TapOn("GrassLand");
         Click(intro.grassStage[0]);
         Assert.Equal(1, StageManager.Instance.GetSelectStage());
         Click(intro.grassStage[4]);
@@ -280,5 +289,51 @@ public class IntroTests
         Click(rec);
         Assert.False(Services.VideoRecorder.isRecording);
         Assert.True(Services.VideoRecorder.hasVideo);
+    }
+
+    [Fact]
+    public void SkinsAreLabelledAndSelectedOfflineAndOnASecondLobbyVisit()
+    {
+        // Form01 was owned before; with no server answering, the offline login owns only the defaults.
+        Launch();
+        SkinManager.Instance.SetMongdangSkin(MongdangSkin.Form01, 1);
+        GameServer.Stop();
+        Run.Start("000_Initialization", 1f);
+        Enter();
+        var skin = (IntroSkinManager)SkinManager.Instance;
+        Assert.Equal("Select", skin._mongdangButtonTexts[0].text);
+        Assert.Equal("Purchase", skin._mongdangButtonTexts[1].text);
+        Click(skin._mongdangButtonTexts[0].GetComponentInParent<Button>());
+        Assert.Equal("Form00", (string)ObscuredPrefs.GetString("MongdangSkin"));
+
+        // The lobby again, as MapEditor's Exit or a stage's lobby button opens it.
+        SceneManager.LoadScene("001_Intro");
+        Engine.Run(1.5f);
+        skin = (IntroSkinManager)SkinManager.Instance;
+        Assert.Equal("Select", skin._duckchunButtonTexts[0].text);
+        Click(GameObject.Find("MongdangTab").transform);
+        Assert.Equal("Mongdang", IntroManager.Instance.satelliteCharacterText.text);
+        Click(skin._mongdangButtonTexts[2].GetComponentInParent<Button>());
+        Assert.True(IntroManager.Instance.skinPurchasePopup.activeSelf);
+    }
+
+    [Fact]
+    public void BackZoomsOutOfASectionAndLeavesTheSatellite()
+    {
+        var intro = Lobby();
+        TapOn("GrassLand");
+        TapOn("GrassLand");
+        Assert.Equal(IntroMode.ZoomIn, intro.GetIntroMode());
+        Back();
+        Assert.Equal(IntroMode.ZoomOut, intro.GetIntroMode());
+        TapOn("DesertLand");
+        Assert.Equal(IntroMode.ZoomIn, intro.GetIntroMode());
+        Back();
+        Back();
+        Assert.Equal(Map.Main, Manager.Instance.GetCurrentMap());
+        TapOn("Satellite");
+        Assert.Equal(Map.Satellite, Manager.Instance.GetCurrentMap());
+        Back();
+        Assert.Equal(Map.Main, Manager.Instance.GetCurrentMap());
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -68,6 +69,16 @@ public class MapPlayTests : IDisposable
         Tap(5, 5);
         Near(new Vector3(5, 1, 5), HeroAt);
         Near(new Vector3(5, 1, 9), Game.duckchunTransform.position);
+    }
+
+    [Fact]
+    public void AHeroWhoShookHisHeadWalksAtTheNextTap()
+    {
+        // No path reaches the tile raised to height 4.
+        Play("0;10;GrassFloor_3,0,5_0;GrassFloor_5,0,5_0;GrassFloor_3,4,7_0;Mongdang_3,1,5_0,90,0");
+        Tap(3, 7, 2);
+        Tap(5, 5, 2);
+        Near(new Vector3(5, 1, 5), HeroAt);
     }
 
     [Fact]
@@ -317,12 +328,14 @@ public class MapPlayTests : IDisposable
         Clear("MapRegist", map);
         Press(Game.clearUI.transform.Find("YesBtn"), 2);
         Until(() => Scene == "001_Intro");
+        Assert.Equal(1, ObscuredPrefs.GetInt("MapEditorRegist"));
 
         Login();
         ServerInterface_Secure.Instance.EnterFriendMap("Pebble");
         Engine.Run(0.2f);
         Assert.Equal(owner, (string)User.Instance.GetFriendID());
         Assert.Equal(map, User.Instance.GetFriendMapInfo());
+        Assert.NotNull(ServerInterface_Secure.Instance.FriendMapThumbnail());
     }
 
     [Fact]
@@ -340,6 +353,8 @@ public class MapPlayTests : IDisposable
         Press(Game.clearUI.transform.Find("Vote3"));
         Press(Game.clearUI.transform.Find("OkBtn"), 2);
         Until(() => Scene == "001_Intro");
+        Assert.Equal(1, ObscuredPrefs.GetInt("MapEditorClear"));
+        Assert.Equal(1, ObscuredPrefs.GetInt("MapEditorVote"));
 
         Login(owner);
         Assert.Equal(1, (int)User.Instance.GetClear(0));

@@ -94,51 +94,6 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void AClearedMapIsRegisteredWithItsThumbnail()
-    {
-        string uid = Login();
-        user.SetChoiceMyNumber(0);
-        server.CreateNick("Pebble");
-        Engine.Run(0.2f);
-        SceneManager.LoadScene("MapRegist");
-        Engine.Run(1);
-        UnityEngine.Object.FindObjectOfType<GameManager>().Regist(true);
-        Engine.Run(2);
-        string map = user.GetUserTempMapInfo(0);
-
-        Login();
-        server.EnterFriendMap("Pebble");
-        Engine.Run(0.2f);
-        Assert.Equal(uid, (string)user.GetFriendID());
-        Assert.Equal(map, user.GetFriendMapInfo());
-        Assert.NotNull(server.FriendMapThumbnail());
-    }
-
-    [Fact]
-    public void ARandomMapIsOneThatAnotherUserRegistered()
-    {
-        string map = Register("Pebble"), owner = user.GetUserID();
-        Login();
-        server.EnterRandomMap(0);
-        Engine.Run(0.2f);
-        Assert.Equal(owner, (string)user.GetRandomID(0));
-        Assert.Equal("Pebble", (string)user.GetRandomNickname(0));
-        Assert.Equal(map, user.GetRandomMapInfo(0));
-    }
-
-    [Fact]
-    public void AFriendsMapIsFoundByItsName()
-    {
-        string map = Register("Pebble"), owner = user.GetUserID();
-        Login();
-        intro.friendNickNameInput.text = "Pebble";
-        intro.EnterFriendMap();
-        Engine.Run(0.2f);
-        Assert.Equal(owner, (string)user.GetFriendID());
-        Assert.Equal(map, user.GetFriendMapInfo());
-    }
-
-    [Fact]
     public void VotesAndVisitsReachTheOwner()
     {
         Register("Pebble");
@@ -175,5 +130,17 @@ public class ServerTests : IDisposable
         Assert.Equal(1, stages.GetStageClear(Section.Grass, Level.NORMAL, 0));
         Assert.Equal(0, stages.GetStageClear(Section.Grass, Level.EASY, 0));
         Assert.Equal(5, (int)AchievementManager.Instance.usePen);
+    }
+
+    // The same user starts again on the same data folder and server.
+    [Fact]
+    public void StageClearsComeBackAtTheSecondLaunch()
+    {
+        Login();
+        stages.SetStageClear(Section.Desert, Level.EASY, 0, 1);
+        Engine.Run(0.2f);
+        Scenes.Start("000_Initialization", 1f);
+        Assert.True(user.login);
+        Assert.Equal(1, stages.GetStageClear(Section.Desert, Level.EASY, 0));
     }
 }
