@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The game against the stand-in of its server, started empty on a free local port that the
