@@ -69,6 +69,7 @@ public static class GameServer
             }
             try
             {
+                c.Response.ContentLength64 = answer?.Length ?? 0;
                 if (answer != null) c.Response.OutputStream.Write(answer);
                 c.Response.Close();
             }
