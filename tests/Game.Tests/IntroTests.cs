@@ -1,4 +1,3 @@
-using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using TMPro;
 using UnityEngine;
@@ -11,8 +10,7 @@ public class IntroTests
     // A first launch with the game server up; the intro opens after the services are made.
     static IntroManager Launch()
     {
-        Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + GameServer.Start(0));
-        Run.Start("000_Initialization", 1f);
+        Run.Launch();
         return IntroManager.Instance;
     }
 

@@ -15,6 +15,13 @@ static class Run
         Scenes.Start(scene, seconds);
     }
 
+    // A first launch with the game server up: the services are made and the user logs in.
+    public static void Launch()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + GameServer.Start(0));
+        Start("000_Initialization", 1f);
+    }
+
     // MapPlay plays the map User holds; the services an earlier scene keeps are made here.
     public static void MapPlay(string map)
     {
