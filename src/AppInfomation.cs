@@ -49,6 +49,8 @@ public class AppInfomation : Singleton<AppInfomation>
                 PlayerPrefs.SetInt("CountryCode", 1);
                 break;
             case UnityEngine.SystemLanguage.Chinese:
+            case UnityEngine.SystemLanguage.ChineseSimplified:
+            case UnityEngine.SystemLanguage.ChineseTraditional:
                 countryCode = CountryCode.China;
                 PlayerPrefs.SetInt("CountryCode", 3);
                 break;
