@@ -14,6 +14,7 @@ public class Box : Trigger
     private float _floorGap;
     private Node _targetNode;
     private Node _thisPrevNode;
+    private Node _claimedExitNode;
     private bool _targetIsPortal;
     private int _thisRow;
     private int _thisCol;
@@ -149,11 +150,25 @@ public class Box : Trigger
         if(_isSave)
         {
             _isPush = false;
+            // A conveyor carry cut short by the load never clears this in its OnComplete.
+            _onConveyor = false;
 
             // Stops any running push or tween before moving the transform, or a late OnComplete
             // would write stale node state back over the restore.
             StopCoroutine("PushBox");
             _thisTransform.DOKill();
+
+            // A killed tween never frees the node it was leaving or the portal exit it claimed.
+            if (_thisPrevNode.charObj == gameObject)
+            {
+                _thisPrevNode.SetNodeCharacter(NodeCharacter.Empty);
+                _thisPrevNode.charObj = null;
+            }
+            if (_claimedExitNode != null && _claimedExitNode.charObj == gameObject)
+            {
+                _claimedExitNode.SetNodeCharacter(NodeCharacter.Empty);
+                _claimedExitNode.charObj = null;
+            }
 
             _thisNode.SetNodeCharacter(NodeCharacter.Empty);
             _thisNode.charObj = null;
@@ -520,6 +535,7 @@ public class Box : Trigger
                             // portals.
                             portalNextNode.SetNodeCharacter(NodeCharacter.Box);
                             portalNextNode.charObj = gameObject;
+                            _claimedExitNode = portalNextNode;
                             _thisNode.SetNodeCharacter(NodeCharacter.Empty);
                             _thisNode.charObj = null;
 

@@ -171,6 +171,46 @@ public class MapPlayTests : IDisposable
         Assert.Equal(PlayerStateType.Idle, Hero.curState);
     }
 
+    // The rewind lands 0.3 s after the pay button, here while the second push slides the box.
+    [Fact]
+    public void ARewindDuringAPushLeavesNoBoxOnTheTilesItPassed()
+    {
+        Play(Floors("3 5", "5 5", "7 5", "9 5") + ";Box_5,1,5_0;Mongdang_3,1,5_0,90,0");
+        Game.OnSavePoint += n => { };
+        Game.Save(0);
+        Tap(5, 5);
+        Tap(7, 5);
+        Game.ClickGround(At(7, 5).tileObj);
+        Until(() => Hero.curState == PlayerStateType.Wait);
+        Engine.Run(0.2f);
+        Game.LoadPaid();
+        Engine.Run(1);
+        Assert.Equal(NodeCharacter.Box, At(5, 5).GetNodeCharacter());
+        Assert.Equal(NodeCharacter.Empty, At(7, 5).GetNodeCharacter());
+        Assert.Equal(NodeCharacter.Empty, At(9, 5).GetNodeCharacter());
+    }
+
+    // The rewind lands while the box is pushed onto the conveyor, or while the conveyor carries it.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ARewindDuringAConveyorRideLeavesTheBoxWhereItWasAndFreeToPush(bool carried)
+    {
+        Play(Floors("3 5", "5 5", "9 5", "11 5") + ";ConveyorBelt_7,0,5_0,90,0;Box_5,1,5_0;Mongdang_3,1,5_0,90,0");
+        var box = GameObject.FindWithTag("Box").GetComponent<Box>();
+        Game.OnSavePoint += n => { };
+        Game.Save(0);
+        Game.ClickGround(At(5, 5).tileObj);
+        Until(() => carried ? box.GetOnConveyor() : Hero.curState == PlayerStateType.Wait);
+        if (!carried) Engine.Run(0.2f);
+        Game.LoadPaid();
+        Engine.Run(1);
+        Near(new Vector3(5, 1, 5), box.transform.position);
+        Assert.Equal(NodeCharacter.Empty, At(9, 5).GetNodeCharacter());
+        Tap(5, 5);
+        Near(new Vector3(9, 1, 5), box.transform.position);
+    }
+
     [Fact]
     public void JumpModeSwipesHopOntoTheMovingBlockWhichCarriesTheHero()
     {
