@@ -14,9 +14,9 @@ public class ErasePropertyButton : MonoBehaviour {
     private bool _isEnabled = true;
 	
 	void Start () {
-	    // Only runs when the array is null; an empty array assigned in the inspector is not
-	    // replaced and erases nothing.
-	    if(prop == null)
+	    // Only runs when the array is null or empty; tiles assigned in the inspector are kept
+	    // as they are.
+	    if(prop == null || prop.Length == 0)
         {
             prop = transform.GetChild(0).GetComponents<Property>();
         }
