@@ -2323,22 +2323,26 @@ public class GameManager : Singleton<GameManager> {
                 {
                     case CountryCode.Korea:
                         savePointNoticeText.text = "< 네트워크 연결을 확인하세요 >";
-                        _solutionNoticeText.text = "< 네트워크 연결을 확인하세요 >";
+                        if(_solutionNoticeText != null)
+                            _solutionNoticeText.text = "< 네트워크 연결을 확인하세요 >";
                         break;
 
                     case CountryCode.Japan:
                         savePointNoticeText.text = "< ネットワーク接続を確認してください >";
-                        _solutionNoticeText.text = "< ネットワーク接続を確認してください >";
+                        if(_solutionNoticeText != null)
+                            _solutionNoticeText.text = "< ネットワーク接続を確認してください >";
                         break;
                         
                     case CountryCode.China:
                         savePointNoticeText.text = "< 請檢查您的網絡連接 >";
-                        _solutionNoticeText.text = "< 請檢查您的網絡連接 >";
+                        if(_solutionNoticeText != null)
+                            _solutionNoticeText.text = "< 請檢查您的網絡連接 >";
                         break;
 
                     default:
                         savePointNoticeText.text = "< Please check your network connection >";
-                        _solutionNoticeText.text = "< Please check your network connection >";
+                        if(_solutionNoticeText != null)
+                            _solutionNoticeText.text = "< Please check your network connection >";
                         break;
                 }
                 
@@ -2348,7 +2352,7 @@ public class GameManager : Singleton<GameManager> {
                     savePointPayButton.enabled = false;
                 }
                 
-                if(_solutionPopUp != null)
+                if(_solutionPopUp != null && _solutionPayImage != null && _solutionPayButton != null)
                 {
                     _solutionPayImage.color = Color.gray;
                     _solutionPayButton.enabled = false;

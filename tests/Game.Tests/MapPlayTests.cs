@@ -264,6 +264,21 @@ public class MapPlayTests : IDisposable
     }
 
     [Fact]
+    public void TheRewindOfferedOfflineComesBackWithTheNetwork()
+    {
+        Play(Floors("3 5", "5 5") + ";Mongdang_3,1,5_0,90,0");
+        AppInfomation.Instance.freeApp = true;
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Game.Load();
+        Engine.Run(0.5f);
+        Assert.Equal("< Please check your network connection >", Game.savePointNoticeText.text);
+        // The open popup keeps polling: once the network is back the notice goes.
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Engine.Run(0.5f);
+        Assert.Equal("", Game.savePointNoticeText.text);
+    }
+
+    [Fact]
     public void PenguinSeesTheHeroComingChasesItAndHitsIt()
     {
         Play(Floors("3 5", "5 5", "7 5", "9 5") + ";PenguinB_9,1,5_0,270,0;Mongdang_3,1,5_0,90,0");
