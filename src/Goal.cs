@@ -42,6 +42,8 @@ public class Goal : Trigger {
 
             _mongdangGoal = false;
             _duckchunGoal = false;
+            // A gate that the scene leaves open is saved as open, so a load keeps it open.
+            _isOpen = goalEnabled;
 	    }
 	}
 
@@ -88,6 +90,7 @@ public class Goal : Trigger {
             }
             else
             {
+                goalEnabled = false;
                 goalParticle.Clear();
                 goalParticle.Stop();
                 // Closed gate rests 1.4 units below its open height of 0.
@@ -147,6 +150,8 @@ public class Goal : Trigger {
     /// </summary>
     IEnumerator GoalIn()
     {
+        var player = this.player;
+        var playerTransform = this.playerTransform;
         _gameManager.FocusOn(playerTransform.position, 0.5f, true);
 
         player.rigidBody.useGravity = false;
