@@ -806,6 +806,7 @@ public class Golem : MonoBehaviour
       // Every coroutine, including running movement, stops; MyUpdate is restarted at the end in
       // load mode.
       StopAllCoroutines();
+      _thisTransform.DOKill();
 
       curNode = _nodeRepository.ValueList[0];
       prevNode = _nodeRepository.ValueList[1];
