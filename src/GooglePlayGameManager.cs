@@ -186,6 +186,12 @@ public class GooglePlayGameManager
 				Debug.Log("No achievements returned");
 		});
 
+		if(progress < 0)
+		{
+			GooglePlayGames.BasicApi.Achievement cached = ((PlayGamesPlatform)Social.Active).GetAchievement(achievementID);
+			if(cached != null)
+				progress = (cached.IsIncremental && cached.TotalSteps > 0) ? cached.CurrentSteps * 100.0 / cached.TotalSteps : (cached.IsUnlocked ? 100.0 : 0.0);
+		}
 		return progress;
 	}
 

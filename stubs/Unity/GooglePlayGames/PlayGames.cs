@@ -9,6 +9,9 @@ namespace GooglePlayGames.BasicApi
     {
         public string Id { get; set; }
         public bool IsUnlocked { get; set; }
+        public bool IsIncremental { get; set; }
+        public int CurrentSteps { get; set; }
+        public int TotalSteps { get; set; }
     }
 }
 
