@@ -939,26 +939,26 @@ public class GridManager : Singleton<GridManager>
                     // row as Property. Property is not a passable trigger for the player, penguins
                     // or golems, so those two cells become blocked. A goal on the first or last
                     // row or column has no such cell on one side.
-                    nodes[row - 1, column].SetNodeTrigger(NodeTrigger.Property);
-                    nodes[row + 1, column].SetNodeTrigger(NodeTrigger.Property);
+                    if (row > 0) nodes[row - 1, column].SetNodeTrigger(NodeTrigger.Property);
+                    if (row < numOfRows - 1) nodes[row + 1, column].SetNodeTrigger(NodeTrigger.Property);
                 }
                 else if (y == 90)
                 {
                     nodes[row, column].SetDirection(Direction.Right);
-                    nodes[row, column - 1].SetNodeTrigger(NodeTrigger.Property);
-                    nodes[row, column + 1].SetNodeTrigger(NodeTrigger.Property);
+                    if (column > 0) nodes[row, column - 1].SetNodeTrigger(NodeTrigger.Property);
+                    if (column < numOfColumns - 1) nodes[row, column + 1].SetNodeTrigger(NodeTrigger.Property);
                 }
                 else if (y == 180)
                 {
                     nodes[row, column].SetDirection(Direction.Back);
-                    nodes[row - 1, column].SetNodeTrigger(NodeTrigger.Property);
-                    nodes[row + 1, column].SetNodeTrigger(NodeTrigger.Property);
+                    if (row > 0) nodes[row - 1, column].SetNodeTrigger(NodeTrigger.Property);
+                    if (row < numOfRows - 1) nodes[row + 1, column].SetNodeTrigger(NodeTrigger.Property);
                 }
                 else if (y == 270)
                 {
                     nodes[row, column].SetDirection(Direction.Left);
-                    nodes[row, column - 1].SetNodeTrigger(NodeTrigger.Property);
-                    nodes[row, column + 1].SetNodeTrigger(NodeTrigger.Property);
+                    if (column > 0) nodes[row, column - 1].SetNodeTrigger(NodeTrigger.Property);
+                    if (column < numOfColumns - 1) nodes[row, column + 1].SetNodeTrigger(NodeTrigger.Property);
                 }
             }
         }
