@@ -163,24 +163,27 @@ public class Ink : Trigger
 			
 			if (player.playerDir == Direction.Forward)
 			{	
-				// Unlike CheckDiffuse and Diffusion, these neighbour lookups have no bounds check,
-				// so an ink tile on the grid edge facing outward indexes past the array.
-				if (Singleton<GridManager>.Instance.nodes[_thisNode.row, _thisNode.col + 1].GetNodeType() == NodeType.Water)
+				// As in CheckDiffuse and Diffusion, these neighbour lookups are bounds-checked first.
+				if (_thisNode.col + 1 < GridManager.Instance.numOfColumns &&
+					Singleton<GridManager>.Instance.nodes[_thisNode.row, _thisNode.col + 1].GetNodeType() == NodeType.Water)
 					GridManager.Instance.nodes[_thisNode.row, _thisNode.col + 1].tileObj.SendMessage("InkDiffusion", player.playerDir);
 			}
 			else if (player.playerDir == Direction.Back)
 			{	
-				if (Singleton<GridManager>.Instance.nodes[_thisNode.row, _thisNode.col - 1].GetNodeType() == NodeType.Water)
+				if (_thisNode.col - 1 >= 0 &&
+					Singleton<GridManager>.Instance.nodes[_thisNode.row, _thisNode.col - 1].GetNodeType() == NodeType.Water)
 					GridManager.Instance.nodes[_thisNode.row, _thisNode.col - 1].tileObj.SendMessage("InkDiffusion", player.playerDir);
 			}
 			else if (player.playerDir == Direction.Right)
 			{	
-				if (Singleton<GridManager>.Instance.nodes[_thisNode.row + 1, _thisNode.col].GetNodeType() == NodeType.Water)
+				if (_thisNode.row + 1 < GridManager.Instance.numOfRows &&
+					Singleton<GridManager>.Instance.nodes[_thisNode.row + 1, _thisNode.col].GetNodeType() == NodeType.Water)
 					GridManager.Instance.nodes[_thisNode.row + 1, _thisNode.col].tileObj.SendMessage("InkDiffusion", player.playerDir);
 			}
 			else if (player.playerDir == Direction.Left)
 			{	
-				if (Singleton<GridManager>.Instance.nodes[_thisNode.row - 1, _thisNode.col].GetNodeType() == NodeType.Water)
+				if (_thisNode.row - 1 >= 0 &&
+					Singleton<GridManager>.Instance.nodes[_thisNode.row - 1, _thisNode.col].GetNodeType() == NodeType.Water)
 					GridManager.Instance.nodes[_thisNode.row - 1, _thisNode.col].tileObj.SendMessage("InkDiffusion", player.playerDir);
 			}
 			

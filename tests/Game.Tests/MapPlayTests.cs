@@ -122,6 +122,19 @@ public class MapPlayTests : IDisposable
     }
 
     [Fact]
+    public void InkDroppedOnWaterAtTheGridEdgeFacingOutwardBridgesIt()
+    {
+        Play(Floors("29 5", "29 7") + ";Water_31,0,5_4;InkPot_29,1,7_0,0,0_10_0;Mongdang_29,1,5_0,90,0");
+        Tap(At(29, 7).triggerObj);
+        Icon(3, "UI1");
+        Tap(31, 5);
+        Icon(4, "UI1", 2);
+        Assert.Equal(NodeType.WaterFloor, At(31, 5).GetNodeType());
+        // The drop ends the pulse of the water's rim that taking the ink started.
+        Assert.Equal(0, At(31, 5).tileObj.GetComponent<MeshRenderer>().sharedMaterial.GetColor("_RimColor").a);
+    }
+
+    [Fact]
     public void RainFromTheAltarPutsOutTheFireAndItsGolemWalksToRelightIt()
     {
         Play(Floors("3 3", "3 5", "3 7", "5 5", "5 7", "7 5", "9 5", "11 5") + ";RainAltar_3,1,3_0,0,0_10_0;FireAltar_5,1,7_0,0,0_1_2;Golem_11,1,5_0,270,0_2_1;Mongdang_3,1,5_0,90,0");
