@@ -1,5 +1,6 @@
 // Values are the numbers AppInfomation saves and the indexes of the text tables; the first name of a
-// value is what ToString() gives. DefaultValue is no language (Loading keys its tables by ToString()).
+// value is what ToString() gives. DefaultValue is the default value, Korea, which Loading tests
+// for the Korean texts (it keys its tables by ToString()).
 public enum CountryCode
 {
     Korea,
@@ -7,7 +8,7 @@ public enum CountryCode
     USA,
     China,
     ETC,
-    DefaultValue,
+    DefaultValue = Korea,
     KR = Korea,
     US = USA
 }

@@ -238,8 +238,7 @@ public class Loading : MonoBehaviour {
 
             // The lookup uses the raw country code name, so any code without a hint table throws
             // KeyNotFoundException and falls back to English. num was drawn from the length of the
-            // table chosen above; with DefaultValue that is the Korean table, whose key is not
-            // "DefaultValue", so the fallback indexes the English table with it.
+            // table chosen above.
             try
             {
                 hintText.text = hints[Singleton<AppInfomation>.Instance.countryCode.ToString()][num];
