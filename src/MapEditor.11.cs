@@ -54,7 +54,7 @@ public partial class MapEditor : Singleton<MapEditor>
             }
 
             temp.transform.SetParent(changeCostText);
-            temp.transform.localScale = Vector3.zero;
+            temp.transform.localScale = changeCostTexts[0].transform.localScale;
             temp.gameObject.SetActive(true);
             _manager.MyDOFade(temp, 0f, 0.5f, 0.4f);
             temp.transform.DOLocalMoveY(cameraHeight, 1f).OnComplete(() =>
