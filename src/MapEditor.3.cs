@@ -713,7 +713,7 @@ public partial class MapEditor : Singleton<MapEditor>
                                             highlight.OnRimColor();
                                             rimOnList.Add(highlight);
                                         }
-                                        catch (UnityException e)
+                                        catch (Exception e)
                                         {
                                             print(e);
                                         }

@@ -248,6 +248,22 @@ public class MapEditorTests
         Assert.Contains("Golem_9,1,9", User.Instance.GetUserTempMapInfo(0));
     }
 
+    // A loaded piece without a rim (an erase property) is selected, and the editor still takes taps.
+    [Fact]
+    public void SelectingATriggerWithoutARimKeepsTheEditorGoing()
+    {
+        Open();
+        Row(9, 9);
+        Editor.SaveMapInfo();
+        User.Instance.SetUserTempMapInfo(0, User.Instance.GetUserTempMapInfo(0) + ";EraseProperty_9,1,9_0");
+        Editor.EditorButton(2);
+        Editor.editorPopUpYesButton.onClick.Invoke();
+        Tap(9, 1, 9);
+        Assert.Equal("EraseProperty", Editor.GetSelectTrigger().tag);
+        Place(() => Editor.SetObjectBlock(0), 11, -0.9f, 9);
+        Assert.Equal(5, Grid.floorList.Count);
+    }
+
     [Fact]
     public void SavesToTheSlotClearsAndLoadsItBack()
     {
