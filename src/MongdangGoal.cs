@@ -91,6 +91,8 @@ public class MongdangGoal : Trigger
 
     IEnumerator GoalIn ()
     {
+        var player = this.player;
+        var playerTransform = this.playerTransform;
         _gameManager.FocusOn (playerTransform.position, 0.5f, true);
 
         player.rigidBody.useGravity = false;
