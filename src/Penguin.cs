@@ -904,12 +904,12 @@ public class Penguin : Character
 	/// <summary>
 	/// This snaps the transform's forward vector to one of eight grid headings, using a ±15°
 	/// window. Vector3.Angle never returns a negative number, so the &gt;= -15 tests are always
-	/// true. Each branch except the first is skipped while _direction already equals it. If nothing
+	/// true. Each branch is skipped while _direction already equals it. If nothing
 	/// matches, the previous value is kept.
 	/// </summary>
 	private CharacterDirection SelectDirection ()
 	{
-		if (_direction != CharacterDirection.None && Vector3.Angle (
+		if (_direction != CharacterDirection.Forward && Vector3.Angle (
 			    new Vector3 (curPenguinNode.row, 0, curPenguinNode.col + 1) - new Vector3 (curPenguinNode.row, 0, curPenguinNode.col), _transform.forward) >= -15f && Vector3.Angle (
 			    new Vector3 (curPenguinNode.row, 0, curPenguinNode.col + 1) - new Vector3 (curPenguinNode.row, 0, curPenguinNode.col), _transform.forward) <= 15) {
 			_direction = CharacterDirection.Forward;
