@@ -22,14 +22,8 @@ namespace PenguinABState
         private float targetDist = Mathf.Infinity;
 
         /// <summary>
-        /// Attack variant, "1" or "2", chosen in FightAnimation. Exit uses it to clear the matching
-        /// "Attack0" bool, so it must still hold the variant that was started.
-        /// </summary>
-        private string kind = "1";
-
-        /// <summary>
-        /// Only one Fight exists for all penguins, so index, row, col, node, targetDist and kind
-        /// are shared. One penguin entering can overwrite another penguin's values.
+        /// Only one Fight exists for all penguins, so index, row, col, node and targetDist are
+        /// shared. One penguin entering can overwrite another penguin's values.
         /// </summary>
         private static Fight _ins = null;
         public static Fight instance
@@ -61,12 +55,12 @@ namespace PenguinABState
                 {
                     if (penguinAB.GetPlayer() != null && penguinAB.GetPlayer().curState != PlayerStateType.Die && penguinAB.curPenguinNode.GetNodeType() != NodeType.Jumping)
                     {
-                        penguinAB.StartCoroutine(FightAnimation(penguinAB));
+                        penguinAB.fightRoutine = penguinAB.StartCoroutine(FightAnimation(penguinAB));
                     }
                 }
                 else
                 {
-                    penguinAB.StartCoroutine(FightAnimation(penguinAB));
+                    penguinAB.fightRoutine = penguinAB.StartCoroutine(FightAnimation(penguinAB));
                 }
             }
         }
@@ -155,23 +149,29 @@ namespace PenguinABState
         {
             penguinAB.prevState = PenguinStateType.Fight;
 
-            // StopCoroutine with a string only stops coroutines started by that name. Enter starts
-            // FightAnimation with the IEnumerator overload, so this call does not stop it. That is
-            // why FightAnimation checks curState again after each wait.
+            // StopCoroutine with a string only stops coroutines started by that name. The handle
+            // kept from Enter stops this penguin's FightAnimation.
             penguinAB.StopCoroutine("FightAnimation");
-
-            // Clears only the bool for the variant in kind. The bool for the other variant stays
-            // as it is.
-            if (penguinAB.anim.GetBool("Attack0" + kind))
+            if (penguinAB.fightRoutine != null)
             {
-                penguinAB.anim.SetBool("Attack0" + kind, false);
+                penguinAB.StopCoroutine(penguinAB.fightRoutine);
+                penguinAB.fightRoutine = null;
+            }
+
+            // Clears the bool for each variant, since each attack picks its own.
+            for (int i = 1; i <= 2; i++)
+            {
+                if (penguinAB.anim.GetBool("Attack0" + i))
+                {
+                    penguinAB.anim.SetBool("Attack0" + i, false);
+                }
             }
         }
 
         private IEnumerator FightAnimation(PenguinAB penguinAB)
         {
             // Random.Range with int arguments excludes the maximum, so kind is "1" or "2".
-            kind = Random.Range(1, 3).ToString();
+            string kind = Random.Range(1, 3).ToString();
 
             penguinAB.anim.CrossFade("Attack0" + kind, 0.1f);
             penguinAB.anim.SetBool("Attack0" + kind, true);

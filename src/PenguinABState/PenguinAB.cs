@@ -33,6 +33,8 @@ public class PenguinAB : Penguin
 
 	private PenguinC _police = null;
 	private PenguinAB _enemyPenguinScript = null;
+
+	[NonSerialized] public Coroutine fightRoutine = null;
 	#endregion
 
 	#region Player
