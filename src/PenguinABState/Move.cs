@@ -76,9 +76,14 @@ namespace PenguinABState
         {
             penguinAB.prevState = PenguinStateType.Move;
             penguinAB.pathArray = null;
-            // Stopped by name, so it only cancels a coroutine started with the string overload;
-            // the MovePath started here by enumerator is not affected by this call.
+            // Stopping by name only cancels a coroutine started with the string overload, so the
+            // MovePath started here by enumerator is stopped through its stored handle.
             penguinAB.StopCoroutine("MovePath");
+            if (penguinAB.moveRoutine != null)
+            {
+                penguinAB.StopCoroutine(penguinAB.moveRoutine);
+                penguinAB.moveRoutine = null;
+            }
             // Kills any running tween so the penguin does not slide on after leaving the state.
             penguinAB.transform.DOKill();
             penguinAB.SetIsMoveTo(false);
@@ -102,7 +107,7 @@ namespace PenguinABState
                 penguinAB.pathArray = AStar.FindPathPenguin(penguinAB.openList, penguinAB.closedList, penguinAB.startNode, penguinAB.goalNode);
                 if (penguinAB.pathArray != null && penguinAB.pathArray.Count > 1)
                 {
-                    penguinAB.StartCoroutine(MovePath(penguinAB));
+                    penguinAB.moveRoutine = penguinAB.StartCoroutine(MovePath(penguinAB));
                 }
                 else
                 {

@@ -26,6 +26,8 @@ public class PenguinAB : Penguin
 	[NonSerialized] public ArrayList pathArray = null;
 
 	[NonSerialized] public Vector3 moveGoal = Vector3.zero;
+
+	[NonSerialized] public Coroutine moveRoutine = null;
 	#endregion
 
 	#region State

@@ -72,6 +72,17 @@ public class MapPlayTests : IDisposable
     }
 
     [Fact]
+    public void DuckchunWhoTapsAWallStopsInFrontOfIt()
+    {
+        Play(Floors("3 5", "3 9", "5 9") + ";Wall_5,1,9_0,90,0_0;Mongdang_3,1,5_0,0,0;Duckchun_3,1,9_0,90,0");
+        Press(Game.swapImage[0]);
+        Tap(At(5, 9).triggerObj);
+        Near(new Vector3(3, 1, 9), Game.duckchunTransform.position);
+        Assert.Equal(PlayerStateType.Idle, Game.duckchunClass.curState);
+        Assert.False(Game.duckchunClass.walkAudio.isPlaying);
+    }
+
+    [Fact]
     public void AHeroWhoShookHisHeadWalksAtTheNextTap()
     {
         // No path reaches the tile raised to height 4.
