@@ -439,9 +439,9 @@ public class PenguinAB : Penguin
 			yield return null;
 		}
 
-		// On a retry the movable list is not refilled, so goals removed as unreachable stay out of
-		// the random pick.
-		if (!retry)
+		// On a retry the movable list is not refilled unless it has run empty, so goals removed as
+		// unreachable stay out of the random pick.
+		if (!retry || this.movableNode.Count == 0)
 		{
 			if (this._patrolPositions.Count == 0)
 			{
@@ -463,7 +463,7 @@ public class PenguinAB : Penguin
 		if (this._patrolPositions.Count == 0)
 		{
 			// Random.Range with ints excludes its upper bound, so any index from 0 to Count-1 can
-			// come out. If movableNode is empty this indexing throws.
+			// come out. If surroundNode is empty, movableNode is too and this indexing throws.
 			this.goalNode = movableNode[UnityEngine.Random.Range(0, this.movableNode.Count)];
 		}
 		else if (this._patrolPositions.Count > 0 && this.goalNode == null)
