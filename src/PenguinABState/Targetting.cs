@@ -246,9 +246,9 @@ namespace PenguinABState
                         }
                     }
                 }
-                // An occupied cell whose charObj is not the target gives up the chase; this reads
-                // charObj, so the cell must have one set.
-                if (goalNode.GetNodeCharacter() == NodeCharacter.Empty || goalNode.GetNodeCharacter() == NodeCharacter.Duckchun || goalNode.GetNodeCharacter() == NodeCharacter.PenguinC)
+                // An occupied cell whose charObj is not the target gives up the chase; a cell with
+                // no charObj waits below and plans again.
+                if (goalNode.charObj != null && (goalNode.GetNodeCharacter() == NodeCharacter.Empty || goalNode.GetNodeCharacter() == NodeCharacter.Duckchun || goalNode.GetNodeCharacter() == NodeCharacter.PenguinC))
                 {
                     if (!goalNode.charObj.name.Equals(penguinAB.GetTarget().name))
                     {
@@ -283,7 +283,10 @@ namespace PenguinABState
                     penguinAB.anim.CrossFade("Idle", 0.1f);
                     penguinAB.anim.SetBool("Idle", true);
                     yield return new WaitForSeconds(0.5f);
-                    penguinAB.GetFSM().ChangeState(Targetting.instance);
+                    if (penguinAB.curState == PenguinStateType.Targetting)
+                    {
+                        penguinAB.GetFSM().ChangeState(Targetting.instance);
+                    }
                 }
             }
             else
@@ -297,7 +300,10 @@ namespace PenguinABState
                 penguinAB.anim.CrossFade("Idle", 0.1f);
                 penguinAB.anim.SetBool("Idle", true);
                 yield return new WaitForSeconds(0.5f);
-                penguinAB.GetFSM().ChangeState(Idle.instance);
+                if (penguinAB.curState == PenguinStateType.Targetting)
+                {
+                    penguinAB.GetFSM().ChangeState(Idle.instance);
+                }
             }
         }
 
