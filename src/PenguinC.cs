@@ -48,6 +48,8 @@ public class PenguinC : Penguin
 
     [System.NonSerialized]
     public Vector3 moveDir;
+    [System.NonSerialized]
+    public Coroutine fightRoutine;
 
     /// <summary>
     /// 추가 타겟 우선순위를 설정

@@ -32,12 +32,6 @@ namespace PenguinCState
 		/// </summary>
 		private float targetDist = float.PositiveInfinity;
 
-		/// <summary>
-		/// Last attack variant picked; Exit clears the matching animator bool, and another penguin
-		/// may overwrite it.
-		/// </summary>
-		private string kind = "1";
-
 		public override void Enter (PenguinC penguinC)
 		{
 			penguinC.curState = PenguinStateType.Fight;
@@ -51,11 +45,11 @@ namespace PenguinCState
 				// penguin is not on a jumping node.
 				if (penguinC.GetTarget().CompareTag("Mongdang") || penguinC.GetTarget().CompareTag("Duckchun") || penguinC.GetTarget().CompareTag("MongdangShadow")) {
 					if (penguinC.GetPlayer () != null && penguinC.curPenguinNode.GetNodeType () != NodeType.Jumping) {
-						penguinC.StartCoroutine (FightAnimation (penguinC));
+						penguinC.fightRoutine = penguinC.StartCoroutine (FightAnimation (penguinC));
 					}
 
 				} else {
-					penguinC.StartCoroutine (FightAnimation (penguinC));
+					penguinC.fightRoutine = penguinC.StartCoroutine (FightAnimation (penguinC));
 				}
 			}
 		}
@@ -119,15 +113,21 @@ namespace PenguinCState
 		{
 			penguinC.prevState = PenguinStateType.Fight;
 			// Stopping by name only affects coroutines started with that string; the attack here
-			// is started from an IEnumerator.
+			// is started from an IEnumerator, so it is stopped through its stored handle.
 			penguinC.StopCoroutine ("FightAnimation");
-			if (penguinC.anim.GetBool ("Attack0" + kind))
-				penguinC.anim.SetBool ("Attack0" + kind, false);
+			if (penguinC.fightRoutine != null) {
+				penguinC.StopCoroutine (penguinC.fightRoutine);
+				penguinC.fightRoutine = null;
+			}
+			if (penguinC.anim.GetBool ("Attack01"))
+				penguinC.anim.SetBool ("Attack01", false);
+			if (penguinC.anim.GetBool ("Attack02"))
+				penguinC.anim.SetBool ("Attack02", false);
 		}
 
 		IEnumerator FightAnimation(PenguinC penguinC) {
 			// Range with int bounds excludes the maximum, so kind is "1" or "2".
-			kind = UnityEngine.Random.Range (1, 3).ToString ();
+			string kind = UnityEngine.Random.Range (1, 3).ToString ();
 			penguinC.anim.CrossFade ("Attack0" + kind, 0.1f);
 			penguinC.anim.SetBool ("Attack0" + kind, true);
 
