@@ -255,7 +255,7 @@ namespace PenguinCState
                 {
                     // A blocked tile owned by the target itself is left alone; it ends the step so
                     // the fight check in Excute can run.
-                    if (!nextNode.charObj.name.Equals(penguinC.GetTarget().name))
+                    if (nextNode.charObj == null || !nextNode.charObj.name.Equals(penguinC.GetTarget().name))
                     {
 						penguinC.anim.CrossFade("Idle", .1f);
 						penguinC.anim.SetBool("Idle", true);
@@ -302,7 +302,10 @@ namespace PenguinCState
 
                 yield return new WaitForSeconds(.5f);
 
-                penguinC.GetFSM().ChangeState(Idle.instance);
+                if (penguinC.curState == PenguinStateType.Targetting)
+                {
+                    penguinC.GetFSM().ChangeState(Idle.instance);
+                }
             }
         }
 
