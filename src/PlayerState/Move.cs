@@ -424,6 +424,10 @@ namespace PlayerState
                         player.GetFSM().ChangeState(Idle.instance);
                         GameManager.Instance.TriggerOn(player.gameObject);
                     }
+                    else
+                    {
+                        player.GetFSM().ChangeState(Idle.instance);
+                    }
                 }
                 // wall에 막히는 경우
                 else
