@@ -18,6 +18,7 @@ public class RainBlock : Trigger
     public float resetTime;
 
     float _time;
+    Dictionary<Player, Coroutine> _rainTimers = new Dictionary<Player, Coroutine>();
     ValueRepository<float> _repository = new ValueRepository<float>();
 
     /// <summary>
@@ -190,12 +191,13 @@ public class RainBlock : Trigger
                 player.SendMessage ("RainCloudOn");
                 player.SetRainOn (true);
 
-                // Both timers are stopped first so a fresh use restarts the full resetTime instead
-                // of racing an older timer.
-                StopCoroutine("ResetRain");
-                StopCoroutine("ResetRainForLoad");
+                // This hero's older timer is stopped first so a fresh use restarts the full
+                // resetTime instead of racing it; the other hero's timer runs on.
+                Coroutine older;
+                if (_rainTimers.TryGetValue(player, out older))
+                    StopCoroutine(older);
 
-                StartCoroutine ("ResetRain", player);
+                _rainTimers[player] = StartCoroutine ("ResetRain", player);
 
                 for (int i = 0; i < _altarNumber; i++)
                 {
@@ -224,6 +226,7 @@ public class RainBlock : Trigger
     /// </summary>
     IEnumerator ResetRain (Player rainPlayer)
     {
+        StopCoroutine("CheckTime");
         StartCoroutine("CheckTime");
         yield return new WaitForSeconds(resetTime);
         StopCoroutine("CheckTime");
@@ -291,8 +294,9 @@ public class RainBlock : Trigger
 
                 StopCoroutine("ResetRainForLoad");
                 StopCoroutine("ResetRain");
+                StopCoroutine("CheckTime");
 
-                StartCoroutine ("ResetRainForLoad", player);
+                _rainTimers[player] = StartCoroutine ("ResetRainForLoad", player);
 
                 for (int i = 0; i < _altarNumber; i++)
                 {
@@ -306,6 +310,8 @@ public class RainBlock : Trigger
             {
                 StopCoroutine("ResetRainForLoad");
                 StopCoroutine("ResetRain");
+                StopCoroutine("CheckTime");
+                _time = 0f;
 
                 player.rainCloud.Stop ();
                 player.cloudAudio.Stop ();
@@ -324,8 +330,12 @@ public class RainBlock : Trigger
 
     IEnumerator ResetRainForLoad (Player rainPlayer)
     {
+        // The clock goes on from the saved time, as in ResetRain, so a later save records this rain.
+        StartCoroutine("CheckTime");
+        _time = _repository.Value;
         // Waits only the remainder: with resetTime 10 and 3.5 s saved, rain ends 6.5 s after load.
         yield return new WaitForSeconds(resetTime - _repository.Value);
+        StopCoroutine("CheckTime");
 
         rainPlayer.rainCloud.Stop ();
         rainPlayer.cloudAudio.Stop ();

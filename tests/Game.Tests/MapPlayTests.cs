@@ -173,6 +173,21 @@ public class MapPlayTests : IDisposable
     }
 
     [Fact]
+    public void RainOfBothHeroesFromOneAltarEndsAfterItsTime()
+    {
+        Play(Floors("3 3", "3 5", "5 3") + ";RainAltar_3,1,3_0,0,0_20_0;Mongdang_3,1,5_0,180,0;MongdangShadow_5,1,3_0,270,0");
+        Tap(At(3, 3).triggerObj);
+        Icon(6, "UI1");
+        Press(Game.swapImage[0]);
+        Tap(At(3, 3).triggerObj);
+        Icon(6, "UI1");
+        Assert.True(Hero.GetRainOn() && Game.duckchunClass.GetRainOn());
+        Engine.Run(20);
+        Assert.False(Hero.GetRainOn());
+        Assert.False(Game.duckchunClass.GetRainOn());
+    }
+
+    [Fact]
     public void SlowTileHalvesTheStepsAndDropTileFallsWithTheHero()
     {
         Play(Floors("3 5", "7 5") + ";SlowTile_5,0,5;DropTile_9,0,5_1;Mongdang_3,1,5_0,90,0");
