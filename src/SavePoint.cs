@@ -274,8 +274,8 @@ public class SavePoint : Trigger
             {}
         }
 
-        // The 0.5 argument is ignored; CreateSaveObject waits _createTime.
-        StartCoroutine ("CreateSaveObject", 0.5f);
+        // CreateSaveObject waits _createTime.
+        StartCoroutine ("CreateSaveObject");
     }
 
     /// <summary>
