@@ -22,7 +22,7 @@ public class SectionStoryToChaos : SectionStory
 	string storyTitle_K = "몽당은 두 동료들과 함께 부유섬에 도착했다\n이곳에서 그들은 모든 일을 바로잡을 모험을 시작한다.";	// Korean
 	string storyTitle_J = "カークは二人の仲間と一緒に浮遊島に到着した。\n全てを取り戻す冒険がまた始まる。";	// Japanese
 	string storyTitle_U = "Mongdang arrived on floating island\nwith two friends.\nFrom here, they start their quest\nto return everything to normal.";	// English
-	string storyTitle_C = "몽당은 두 동료들과 함께 부유섬에 도착했다.\n이곳에서 그들은 모든 일을 바로잡을 모험을 시작한다.";	// Chinese
+	string storyTitle_C = "萌当儿和两个同伴一起到达了漂浮岛。\n在这里,他们开始了让一切恢复原状的冒险。";	// Chinese
 
 	Dictionary<string, string[]> storyTexts = new Dictionary<string, string[]>();
 
