@@ -24,7 +24,7 @@ public class SectionStoryToGrass : SectionStory
 	private string storyTitle_K = "오랜 세월 마을 밖으로 나간 적이 없던\n난쟁이 종족은 마을을 지키기 위해\n위대한 여정을 시작한다.";
     private string storyTitle_J = "長い間、村の外に出たことなかった小人達だが\n村を守るために旅を始めた。";
     private string storyTitle_U = "After years of no contact with the outside world,the gnomes were forced to finally journey out\nto defend their village.";
-    private string storyTitle_C = "오랜 세월 마을 밖으로 나간 적이 없던 난쟁이 종족은\n마을을 지키기 위해 위대한 여정을 시작한다.";
+    private string storyTitle_C = "长久以来从未走出过村庄的小矮人\n为了守护村庄,开始了伟大的旅程。";
     private Dictionary<string, string[]> storyTexts = new Dictionary<string, string[]>();
 	private string[] storyTxt_K = {
 		"이제 이 문을 통과하면 한동안 돌아 올 수 없겠지.",
