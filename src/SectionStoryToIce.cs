@@ -21,7 +21,7 @@ public class SectionStoryToIce : SectionStory
 	private string storyTitle_K = "몽당은 덕춘이의 도움으로\n얼어붙은 섬에 도착했다.";
     private string storyTitle_J = "カークはタクアンの助けを借り\n凍っている島に到着した。";
     private string storyTitle_U = "Mongdang arrived on the Frozen Island\nwith the help of Duckchun.";
-    private string storyTitle_C = "몽당은 덕춘이의 도움으로\n얼어붙은 섬에 도착했다.";
+    private string storyTitle_C = "萌当儿在小黄的帮助下\n到达了冻结的岛。";
     private Dictionary<string, string[]> storyTexts = new Dictionary<string, string[]>();
     /// <summary>
     /// All four language arrays need twelve lines in the same order, because Story reads indexes 0
