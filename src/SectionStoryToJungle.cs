@@ -24,10 +24,9 @@ public class SectionStoryToJungle : SectionStory
     string storyTitle_J = "砂漠から出てジャングルに到着したカークは\n今まで見た事ない大きな鳥達に出会った。";
     string storyTitle_U = "After leaving the desert,\nMongdang arrived at the jungle to see a species of giant bird that he had never seen before.";
     /// <summary>
-    /// The Chinese title holds the same text as the Korean one, so Chinese players see the Korean
-    /// sentence.
+    /// The Chinese title, shown to Chinese players.
     /// </summary>
-    string storyTitle_C = "사막을 벗어나 정글에 도착한 몽당은\n이제 껏 본적 없는 거대한 새들을 만난다.";
+    string storyTitle_C = "离开沙漠来到丛林的萌当儿\n遇到了从未见过的巨大鸟群。";
 
     Dictionary<string, string[]> storyTexts = new Dictionary<string, string[]>();
     string[] storyTxt_K = { "왜 자꾸 쫓아오는 거야!",
