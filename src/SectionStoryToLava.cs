@@ -24,9 +24,9 @@ public class SectionStoryToLava : SectionStory {
     string storyTitle_J = "カークは極地に繋がる次元ゲートを\n探すため熱い山に到着した。";
     string storyTitle_U = "In order to find the dimension door to the polar region, Mongdang arrived at the Fire Mountains.";
     /// <summary>
-    /// The Chinese title holds the Korean text, so Chinese players see a Korean title.
+    /// The title shown to Chinese players.
     /// </summary>
-    string storyTitle_C = "몽당은 극지방으로 가는 차원문을\n찾기 위해 뜨거운 산에 도착했다.";
+    string storyTitle_C = "萌当儿为了寻找通往极地的次元门,\n来到了炎热的山。";
 
     /// <summary>
     /// Every language array must keep the same line count and order; Story() reads lines 0 to 11 by
