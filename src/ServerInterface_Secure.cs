@@ -1841,7 +1841,7 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
         // 서버 처리에 문제가 생기면 종료
         if (www.error != null) {
             print(www.error);
-            _user.mailBox.Clear();
+            yield break;
         }
         // 서버 처리에 문제가 생기지 않았다면....
         else
@@ -1885,7 +1885,7 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
             }
             else
             {
-                _user.mailBox.Clear();
+                yield break;
             }
         }
         SetMail();
