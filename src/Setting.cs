@@ -705,6 +705,7 @@ public class Setting : MonoBehaviour
                     {
                         micImage.color = Color.gray;
                         _recordManager.SetMic((int)RecordingOption.Off);
+                        _myEveryPlay.AudioRecordingToggle(false);
                     }
 
                     _myEveryPlay.FaceCamToggle(true);
@@ -745,6 +746,7 @@ public class Setting : MonoBehaviour
                     {
                         faceCamImage.color = Color.gray;
                         _recordManager.SetFaceCam((int)RecordingOption.Off);
+                        _myEveryPlay.FaceCamToggle(false);
                     }
 
                     _myEveryPlay.AudioRecordingToggle(true);
