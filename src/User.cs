@@ -330,6 +330,8 @@ public class User : Singleton<User> {
 			Singleton<ServerInterface_Secure>.Instance.ConnectUser();
 	}
 
+	private static System.Random _idRandom = new System.Random();
+
 	/// <summary>
 	/// Builds a four-part id joined by '-', each part in upper-case hex: whole seconds elapsed
 	/// since a fixed UTC epoch, milliseconds of Time.time scaled by a further thousand, a random
@@ -337,9 +339,9 @@ public class User : Singleton<User> {
 	/// For example, 10.5 seconds after startup the second part is the hex of 10500000.
 	/// </summary>
 	public string GetUniqueID(){
-		// A fresh System.Random is seeded from the clock on each call, so two calls close together
-		// can draw the same numbers; the elapsed and Time.time parts still tell them apart.
-		System.Random random = new System.Random();
+		// One System.Random is shared across calls, so two calls close together still draw
+		// different numbers even when the elapsed and Time.time parts match.
+		System.Random random = _idRandom;
 		System.DateTime epoch = new System.DateTime(1990, 6, 16, 6, 10, 19, System.DateTimeKind.Utc);
 		int year = random.Next(1990, 2016);
 		int month = random.Next(1, 13);
