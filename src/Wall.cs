@@ -146,10 +146,14 @@ public class Wall : Trigger
                     }
                     break;
                 case 1:
+                    if (_doorKind == 2)
+                        ErasePortal();
                     if (_doorKind != 1)
                         DrawDoor();
                     break;
                 case 2:
+                    if (_doorKind == 1)
+                        EraseDoor();
                     if (_doorKind != 2)
                         DrawPortal();
                     playerDir = Direction.Common;
