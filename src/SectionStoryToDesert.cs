@@ -24,7 +24,7 @@ public class SectionStoryToDesert : SectionStory
 	string storyTitle_K = "난쟁이 마을을 떠난 몽당은\n위대한 사막에 도착한다.";
 	string storyTitle_J = "小人の村を去ったカークは大\nきな砂漠地帯に足を入れる。";
 	string storyTitle_U = "After leaving the gnome village,\nMongdang arrived at the great desert.";
-	string storyTitle_C = "난쟁이 마을을 떠난 몽당은 위대한 사막에 도착한다.";
+	string storyTitle_C = "离开小矮人村庄的萌当儿\n来到了伟大的沙漠。";
 
 	Dictionary<string, string[]> storyTexts = new Dictionary<string, string[]>();
 	string[] storyTxt_K = { "사막의 유적으로 가는 길을 골렘이 지키고 있다.", "골렘은 공격적이진 않지만\n제자리에서 움직일 생각이 없는 것 같다.", "난 유적까지 가야해. 길을 비켜줘.", "지킨다!! 불!!", "어떻게 해야 할까..", "불을 끄니까 골렘이 움직였어!", "빨리 지나가자." };
