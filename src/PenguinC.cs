@@ -463,9 +463,9 @@ public class PenguinC : Penguin
             yield return null;
         }
 
-        // A retry keeps the reduced movableNode list, so tiles that failed are not tried again. A
-        // fresh run refills it from surroundNode.
-        if (retry == false)
+        // A retry keeps the reduced movableNode list, so tiles that failed are not tried again,
+        // until it has run empty. A fresh run refills it from surroundNode.
+        if (retry == false || movableNode.Count == 0)
         {
             // 이전 무브 노드 제거 시도
             movableNode.Clear();
