@@ -26,6 +26,8 @@ public class PenguinC : Penguin
     public ArrayList pathArray; // 길 찾기 결과 경로
     [System.NonSerialized]
     public Vector3 moveGoal; // 이동 목표
+    [System.NonSerialized]
+    public Coroutine moveRoutine;
 
     /// <summary>
     /// Static counter shared by all PenguinC objects. It is never reset, so names keep counting up

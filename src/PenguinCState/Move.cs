@@ -76,8 +76,13 @@ namespace PenguinCState
             penguinC.pathArray = null;
 
             // Stopping by name only affects coroutines that were started by name; MovePath here is
-            // started from an IEnumerator.
+            // started from an IEnumerator, so it is stopped through its stored handle.
             penguinC.StopCoroutine("MovePath");
+            if (penguinC.moveRoutine != null)
+            {
+                penguinC.StopCoroutine(penguinC.moveRoutine);
+                penguinC.moveRoutine = null;
+            }
             DOTween.Kill(penguinC.transform, false);
             penguinC.SetIsMoveTo(false);
 
@@ -104,7 +109,7 @@ namespace PenguinCState
                 // before a step can be taken.
                 if (penguinC.pathArray != null && penguinC.pathArray.Count > 1)
                 {
-                    penguinC.StartCoroutine(MovePath(penguinC));
+                    penguinC.moveRoutine = penguinC.StartCoroutine(MovePath(penguinC));
                 }
                 else
                 {
