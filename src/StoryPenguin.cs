@@ -44,6 +44,8 @@ public class StoryPenguin : Character
 
     [System.NonSerialized]
     public Vector3 moveGoal;
+    [System.NonSerialized]
+    public Coroutine moveRoutine;
 
     [System.NonSerialized]
     public Direction playerDir = Direction.Common;

@@ -44,8 +44,13 @@ namespace StoryPenguinState{
 
 		//상태가 종료될 때 호출됨.
 		public override void Exit(StoryPenguin player) {
-			// Stopping by name works only because MoveTo is always started by name.
+			// Stopping by name works only because MoveTo is always started by name. MovePath is
+			// started from an IEnumerator, so it is stopped through its stored handle.
 			player.StopCoroutine("MoveTo");
+			if(player.moveRoutine != null) {
+				player.StopCoroutine(player.moveRoutine);
+				player.moveRoutine = null;
+			}
 			player.prevState = PlayerStateType.Move;
 			if(player.pathArray != null) {
 				player.pathArray.Clear();
@@ -66,7 +71,7 @@ namespace StoryPenguinState{
 			player.pathArray = AStar.FindPath(player.openList, player.closedList, player.startNode, player.goalNode);
 			if(player.pathArray != null && player.pathArray.Count >= 1) {
 				player.prevEndTrans = player.endTrans;
-				player.StartCoroutine(MovePath(player));
+				player.moveRoutine = player.StartCoroutine(MovePath(player));
 			} else {
 				player.GetFSM().ChangeState(Idle.instance);
 			}
@@ -122,6 +127,8 @@ namespace StoryPenguinState{
 					} else if(player.CompareTag("Mongdang") || player.CompareTag("MongdangShadow")) {
 						player.GetFSM().ChangeState(Idle.instance);
 						GameManager.Instance.TriggerOn(player.gameObject);
+					} else {
+						player.GetFSM().ChangeState(Idle.instance);
 					}
 				} else if(nodeCharacter == NodeCharacter.Box) {
 					// A Box ahead sends TriggerOn1, and the player does not step.
