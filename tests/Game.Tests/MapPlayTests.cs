@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -341,6 +342,36 @@ public class MapPlayTests : IDisposable
         Assert.Equal(PenguinStateType.Fight, b.curState);
         Until(() => a.curState != PenguinStateType.Fight && b.curState != PenguinStateType.Fight, 5);
         Assert.True(a.GetIsExistPolice() && b.GetIsExistPolice());
+    }
+
+    [Theory]
+    [InlineData("PenguinA")]
+    [InlineData("PenguinC")]
+    public void AWanderingPenguinWhoseGoalsWereAllBlockedWalksAgainOnceFreed(string tag)
+    {
+        // On a jumping block its own tile is no goal; both goals lie past the box on 11,5.
+        Run.MapPlay(Floors("11 5", "13 5", "21 21") + ";JumpingBlock_9,0,5;" + tag + "_9,1,5_0,90,0;Mongdang_21,1,21_0,0,0");
+        At(11, 5).SetNodeCharacter(NodeCharacter.Box);
+        Press(Game.startUI.transform.Find("Button"), 8);
+        At(11, 5).SetNodeCharacter(NodeCharacter.Empty);
+        var penguin = GameObject.FindWithTag(tag).transform;
+        Until(() => penguin.position.x > 9.5f);
+    }
+
+    [Theory]
+    [InlineData("PenguinB")]
+    [InlineData("PenguinC")]
+    public void AChasingPenguinWaitsBeforeAnInkedTileItCannotStepOn(string tag)
+    {
+        Play(Floors("3 5", "5 5", "7 5", "9 5") + ";" + tag + "_9,1,5_0,270,0;Mongdang_3,1,5_0,90,0");
+        At(7, 5).SetNodeType(NodeType.WaterFloor);
+        var output = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { Tap(5, 5, 2); }
+        finally { Console.SetOut(output); }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(PenguinStateType.Targetting, GameObject.FindWithTag(tag).GetComponent<Penguin>().curState);
     }
 
     [Fact]
