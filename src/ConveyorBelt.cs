@@ -60,6 +60,12 @@ public class ConveyorBelt : MonoBehaviour
             yield return null;
         }
 
+        // A load during that push has put the box back on another node.
+        if (box.GetThisNode() != _thisNode)
+        {
+            yield break;
+        }
+
         Node next = PlayerState.AutoMove.Next(_thisNode, _thisNode.GetDirection());
         // Like a push: only onto a free tile of a box-walkable type on the same floor.
         if (next == null || next.GetNodeCharacter() != NodeCharacter.Empty
