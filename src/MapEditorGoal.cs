@@ -43,6 +43,8 @@ public class MapEditorGoal : Trigger
 
     private IEnumerator GoalIn()
     {
+        var player = this.player;
+        var playerTransform = this.playerTransform;
         _gameManager.FocusOn(playerTransform.position, 0.5f, true);
         player.rigidBody.useGravity = false;
         // An infinite wait time keeps the player in the Wait state, and gravity is turned off, so
