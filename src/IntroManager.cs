@@ -351,7 +351,7 @@ public class IntroManager : Singleton<IntroManager>
 	/// Returns true when the text contains any character from the pattern, so true means the text
 	/// is rejected.
 	/// </summary>
-	bool IsValidStr(string text)
+	bool HasSpecialCharacter(string text)
 	{
 		string pattern = @"[~`!@\#$%^&*\()_\-{}[\]|\=+|\\/:;?""<>,.']";
 		return Regex.IsMatch(text, pattern);
@@ -3338,7 +3338,7 @@ public class IntroManager : Singleton<IntroManager>
 	}
 
 	/// <summary>
-	/// IsValidStr returns true when the text contains any of the listed punctuation. The name is
+	/// HasSpecialCharacter returns true when the text contains any of the listed punctuation. The name is
 	/// therefore sent to the server only when that check is false.
 	/// </summary>
 	public void CreateNickname()
@@ -3346,7 +3346,7 @@ public class IntroManager : Singleton<IntroManager>
 		_soundManager.PlayOneShotFX(Singleton<IntroSoundManager>.Instance.menuClick);
 		string text = nicknameInputField.text;
 
-		if (!IsValidStr(text))
+		if (!HasSpecialCharacter(text))
 		{
 			Singleton<ServerInterface_Secure>.Instance.CreateNick(nicknameInputField.text);
 		}
