@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The slips of the first commit that a job rests on (issue #9), each through the project's classes.
+// The slips of the first commit that a job rests on, each through the project's classes.
 public class SlipTests
 {
     static GridManager Grid()
