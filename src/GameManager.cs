@@ -2728,13 +2728,13 @@ public class GameManager : Singleton<GameManager> {
 
         // Reading the back buffer is only valid after WaitForEndOfFrame, which is why the yield
         // comes before ReadPixels.
-        Texture2D texture = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false);
+        Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         texture.Apply();
 
         loadImage.DOKill();
 
-        loadImage.sprite = Sprite.Create(texture, new Rect(0, 0, (int)Screen.width, (int)Screen.height), new Vector2(0, 0));
+        loadImage.sprite = Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0, 0));
         loadImage.color = new Color(1, 1, 1, 1);
         loadImage.transform.localScale = new Vector3(1, 1, 1);
         _loadImageMaterial.SetFloat("_EffectAmount", 0.0f);
@@ -2779,11 +2779,11 @@ public class GameManager : Singleton<GameManager> {
         // the board rather than the title overlay.
         yield return new WaitForSeconds(1.4f);
         yield return new WaitForEndOfFrame();
-        Texture2D texture = new Texture2D((int)Screen.width, (int)Screen.height, TextureFormat.RGB24, false);
+        Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         texture.Apply();
 
-        _clearThumbnail.sprite = Sprite.Create(texture, new Rect(0, 0, (int)Screen.width, (int)Screen.height), new Vector2(0, 0));
+        _clearThumbnail.sprite = Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0, 0));
         // The capture is tinted to about 63 percent grey.
         _clearThumbnail.color = new Color(0.627451f, 0.627451f, 0.627451f, 1);
         _clearThumbnail.SetNativeSize();

@@ -146,7 +146,7 @@ public class IntroTests
 
         Click(label.GetComponentInParent<Button>());
         Assert.Equal(MongdangSkin.Form01, skin.GetSelectedMongdangSkin());
-        Assert.Equal("Form01", (string)ObscuredPrefs.GetString("MongdangSkin"));
+        Assert.Equal("Form01", ObscuredPrefs.GetString("MongdangSkin"));
         Assert.True(skin.mongdangSkinObject.GetChild(1).gameObject.activeSelf);
         Assert.False(skin.mongdangSkinObject.GetChild(0).gameObject.activeSelf);
     }
@@ -302,7 +302,7 @@ public class IntroTests
         Assert.Equal("Select", skin._mongdangButtonTexts[0].text);
         Assert.Equal("Purchase", skin._mongdangButtonTexts[1].text);
         Click(skin._mongdangButtonTexts[0].GetComponentInParent<Button>());
-        Assert.Equal("Form00", (string)ObscuredPrefs.GetString("MongdangSkin"));
+        Assert.Equal("Form00", ObscuredPrefs.GetString("MongdangSkin"));
 
         // The lobby again, as MapEditor's Exit or a stage's lobby button opens it.
         SceneManager.LoadScene("001_Intro");
