@@ -912,7 +912,7 @@ public class GameManager : Singleton<GameManager> {
                     AchievementManager.Instance.MapEditorClear();
 
                 // 마지막 클리어시 엔딩스토리로 이동
-                if(_stageManager.GetSelectStage() == 43)
+                if(_stageManager.GetSelectStage() == StageManager.TOTAL)
                 {
                     _stageManager.SetSelectStage(0);
                     _stageManager.SetSelectLocalStage(0);
@@ -1978,7 +1978,7 @@ public class GameManager : Singleton<GameManager> {
         // Global stage numbers map to sections 8/8/8/8/6/5, giving 43 in all; e.g. stage 20 gives
         // 20 - 16 = 4 in Jungle, scene "3_4", and stage 40 gives 40 - 38 = 2 in Chaos, scene
         // "6_2".
-        if(_stageManager.GetSelectStage() + 1 <= 43)
+        if(_stageManager.GetSelectStage() + 1 <= StageManager.TOTAL)
         {
             int stage = _stageManager.GetSelectStage() + 1;
             // The stage counter is advanced before the section and local stage are set, and
@@ -2022,7 +2022,7 @@ public class GameManager : Singleton<GameManager> {
                 _stageManager.SetSelectLocalStage(localStage);
                 stageName = "5_" + localStage;
             }
-            else if(stage <= 43)
+            else if(stage <= StageManager.TOTAL)
             {
                 int localStage = stage - 8 - 8 - 8 - 8 - 6;
                 _stageManager.SetSelectSection(Section.Chaos);
