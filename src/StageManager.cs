@@ -560,7 +560,7 @@ public class StageManager : Singleton<StageManager>
     {
         // Deletes only the per-section keys. The in-memory arrays and "SelectLevel" are left as
         // they are.
-        for (Section i = Section.Grass; (int) i < 6; ++i)
+        for (Section i = Section.Grass; i < Section.COUNT; ++i)
         {
             ObscuredPrefs.DeleteKey("MaxStage" + i.ToString());
             ObscuredPrefs.DeleteKey("StageClear" + i.ToString());
@@ -594,7 +594,7 @@ public class StageManager : Singleton<StageManager>
 
             for (int level = 0; level < 3; ++level)
             {
-                for (int stage = 0; stage < 8; ++stage)
+                for (int stage = 0; stage < GRASS; ++stage)
                 {
                     _stageClearGrass[level, stage] = 0;
                     clear.Append("0;");
@@ -637,9 +637,9 @@ public class StageManager : Singleton<StageManager>
                 // Pads a save that holds fewer stages than GRASS with zeros, so the rebuilt string
                 // always has 3 * 8 tokens. The padding comes after the parsed run of each
                 // difficulty, keeping the three-run layout.
-                if (stageLength < 8)
+                if (stageLength < GRASS)
                 {
-                    for (int stage = stageLength; stage < 8; ++stage)
+                    for (int stage = stageLength; stage < GRASS; ++stage)
                     {
                         _stageClearGrass[level, stage] = 0;
                         clear.Append("0;");
@@ -652,7 +652,7 @@ public class StageManager : Singleton<StageManager>
             // When a shorter save has every stored stage unlocked, the next stage (the first one
             // the save did not know) is opened. For example, with 6 stored stages and a max of 6,
             // the max becomes 7.
-            if (_userMaxStage[0] == stageLength && stageLength < 8 && stageLength > 0)
+            if (_userMaxStage[0] == stageLength && stageLength < GRASS && stageLength > 0)
             {
                 _userMaxStage[0]++;
             }
@@ -668,7 +668,7 @@ public class StageManager : Singleton<StageManager>
 
             for (int level = 0; level < 3; ++level)
             {
-                for (int stage = 0; stage < 8; ++stage)
+                for (int stage = 0; stage < DESERT; ++stage)
                 {
                     _stageClearDesert[level, stage] = 0;
                     clear.Append("0;");
@@ -699,9 +699,9 @@ public class StageManager : Singleton<StageManager>
                     else stageClearCumulativeRewardDesert[level, stage] = 0;
                 }
 
-                if (stageLength < 8)
+                if (stageLength < DESERT)
                 {
-                    for (int stage = stageLength; stage < 8; ++stage)
+                    for (int stage = stageLength; stage < DESERT; ++stage)
                     {
                         _stageClearDesert[level, stage] = 0;
                         clear.Append("0;");
@@ -712,7 +712,7 @@ public class StageManager : Singleton<StageManager>
             _userStageClear[1] = clear.ToString();
 
             // Opens the first stage beyond a shorter save, as in the Grass block.
-            if (_userMaxStage[1] == stageLength && stageLength < 8 && stageLength > 0)
+            if (_userMaxStage[1] == stageLength && stageLength < DESERT && stageLength > 0)
             {
                 _userMaxStage[1]++;
             }
@@ -727,7 +727,7 @@ public class StageManager : Singleton<StageManager>
 
             for (int level = 0; level < 3; ++level)
             {
-                for (int stage = 0; stage < 8; ++stage)
+                for (int stage = 0; stage < JUNGLE; ++stage)
                 {
                     _stageClearJungle[level, stage] = 0;
                     clear.Append("0;");
@@ -757,9 +757,9 @@ public class StageManager : Singleton<StageManager>
                     else stageClearCumulativeRewardJungle[level, stage] = 0;
                 }
 
-                if (stageLength < 8)
+                if (stageLength < JUNGLE)
                 {
-                    for (int stage = stageLength; stage < 8; ++stage)
+                    for (int stage = stageLength; stage < JUNGLE; ++stage)
                     {
                         _stageClearJungle[level, stage] = 0;
                         clear.Append("0;");
@@ -769,7 +769,7 @@ public class StageManager : Singleton<StageManager>
             clear = clear.Remove(clear.Length - 1, 1);
             _userStageClear[2] = clear.ToString();
 
-            if (_userMaxStage[2] == stageLength && stageLength < 8 && stageLength > 0)
+            if (_userMaxStage[2] == stageLength && stageLength < JUNGLE && stageLength > 0)
             {
                 _userMaxStage[2]++;
             }
@@ -784,7 +784,7 @@ public class StageManager : Singleton<StageManager>
 
             for (int level = 0; level < 3; ++level)
             {
-                for (int stage = 0; stage < 8; ++stage)
+                for (int stage = 0; stage < LAVA; ++stage)
                 {
                     _stageClearLava[level, stage] = 0;
                     clear.Append("0;");
@@ -814,9 +814,9 @@ public class StageManager : Singleton<StageManager>
                     else stageClearCumulativeRewardLava[level, stage] = 0;
                 }
 
-                if (stageLength < 8)
+                if (stageLength < LAVA)
                 {
-                    for (int stage = stageLength; stage < 8; ++stage)
+                    for (int stage = stageLength; stage < LAVA; ++stage)
                     {
                         _stageClearLava[level, stage] = 0;
                         clear.Append("0;");
@@ -826,7 +826,7 @@ public class StageManager : Singleton<StageManager>
             clear = clear.Remove(clear.Length - 1, 1);
             _userStageClear[3] = clear.ToString();
 
-            if (_userMaxStage[3] == stageLength && stageLength < 8 && stageLength > 0)
+            if (_userMaxStage[3] == stageLength && stageLength < LAVA && stageLength > 0)
             {
                 _userMaxStage[3]++;
             }
@@ -842,7 +842,7 @@ public class StageManager : Singleton<StageManager>
 
             for (int level = 0; level < 3; ++level)
             {
-                for (int stage = 0; stage < 6; ++stage)
+                for (int stage = 0; stage < ICE; ++stage)
                 {
                     _stageClearIce[level, stage] = 0;
                     clear.Append("0;");
@@ -872,9 +872,9 @@ public class StageManager : Singleton<StageManager>
                     else stageClearCumulativeRewardIce[level, stage] = 0;
                 }
 
-                if (stageLength < 6)
+                if (stageLength < ICE)
                 {
-                    for (int stage = stageLength; stage < 6; ++stage)
+                    for (int stage = stageLength; stage < ICE; ++stage)
                     {
                         _stageClearIce[level, stage] = 0;
                         clear.Append("0;");
@@ -884,7 +884,7 @@ public class StageManager : Singleton<StageManager>
             clear = clear.Remove(clear.Length - 1, 1);
             _userStageClear[4] = clear.ToString();
 
-            if (_userMaxStage[4] == stageLength && stageLength < 6 && stageLength > 0)
+            if (_userMaxStage[4] == stageLength && stageLength < ICE && stageLength > 0)
             {
                 _userMaxStage[4]++;
             }
@@ -900,7 +900,7 @@ public class StageManager : Singleton<StageManager>
 
             for (int level = 0; level < 3; ++level)
             {
-                for (int stage = 0; stage < 5; ++stage)
+                for (int stage = 0; stage < CHAOS; ++stage)
                 {
                     _stageClearChaos[level, stage] = 0;
                     clear.Append("0;");
@@ -929,9 +929,9 @@ public class StageManager : Singleton<StageManager>
                     else stageClearCumulativeRewardChaos[level, stage] = 0;
                 }
 
-                if (stageLength < 5)
+                if (stageLength < CHAOS)
                 {
-                    for (int stage = stageLength; stage < 5; ++stage)
+                    for (int stage = stageLength; stage < CHAOS; ++stage)
                     {
                         _stageClearChaos[level, stage] = 0;
                         clear.Append("0;");
@@ -941,7 +941,7 @@ public class StageManager : Singleton<StageManager>
             clear = clear.Remove(clear.Length - 1, 1);
             _userStageClear[5] = clear.ToString();
 
-            if (_userMaxStage[5] == stageLength && stageLength < 5 && stageLength > 0)
+            if (_userMaxStage[5] == stageLength && stageLength < CHAOS && stageLength > 0)
             {
                 _userMaxStage[5]++;
             }
@@ -1561,7 +1561,7 @@ public class StageManager : Singleton<StageManager>
     {
         // Unlocks every stage of every section in memory only. Nothing is written to
         // ObscuredPrefs.
-        for (Section section = Section.Grass; (int) section < 6; ++section)
+        for (Section section = Section.Grass; section < Section.COUNT; ++section)
         {
             if (section == Section.Grass)
                 _userMaxStage[(int) section] = GRASS;
