@@ -66,14 +66,14 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
     private ObscuredInt[] inventoryEquipInfoTrigger = new ObscuredInt[EquipMaxTrigger] { -1, -1, -1, -1, -1, -1 };
     
     // 배경 이미지
-    private Image[] characterBackGroundImageList = new Image[3];
-    private Image[] blockBackGroundImageList = new Image[32];
-    private Image[] triggerBackGroundImageList = new Image[22];
+    private Image[] characterBackGroundImageList = new Image[MapInfo.CharacterMax];
+    private Image[] blockBackGroundImageList = new Image[MapInfo.BlockMax];
+    private Image[] triggerBackGroundImageList = new Image[MapInfo.TriggerMax];
     
     // equip cost
-    private TextMeshProUGUI[] characterCostTextList = new TextMeshProUGUI[3];
-    private TextMeshProUGUI[] blockCostTextList = new TextMeshProUGUI[32];
-    private TextMeshProUGUI[] triggerCostTextList = new TextMeshProUGUI[22];
+    private TextMeshProUGUI[] characterCostTextList = new TextMeshProUGUI[MapInfo.CharacterMax];
+    private TextMeshProUGUI[] blockCostTextList = new TextMeshProUGUI[MapInfo.BlockMax];
+    private TextMeshProUGUI[] triggerCostTextList = new TextMeshProUGUI[MapInfo.TriggerMax];
     
     private StringBuilder sb;
     
@@ -114,19 +114,19 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
             equipSelectImageListTrigger[i] = equipListTrigger[i].transform.GetChild(4).GetComponent<Image>();
         }
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < MapInfo.CharacterMax; i++)
         {
             characterBackGroundImageList[i] = characterList[i].transform.GetChild(0).GetComponent<Image>();
             characterCostTextList[i] = characterList[i].transform.GetChild(3).GetComponent<TextMeshProUGUI>();
         }
 
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < MapInfo.BlockMax; i++)
         {
             blockBackGroundImageList[i] = blockList[i].transform.GetChild(0).GetComponent<Image>();
             blockCostTextList[i] = blockList[i].transform.GetChild(3).GetComponent<TextMeshProUGUI>();
         }
 
-        for (int i = 0; i < 22; i++)
+        for (int i = 0; i < MapInfo.TriggerMax; i++)
         {
             triggerBackGroundImageList[i] = triggerList[i].transform.GetChild(0).GetComponent<Image>();
             triggerCostTextList[i] = triggerList[i].transform.GetChild(3).GetComponent<TextMeshProUGUI>();
@@ -162,7 +162,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                 {
                     // An index at or beyond the catalog size is dropped and the slot is cleared,
                     // so stale saves never index past the sprite or cost arrays.
-                    if (inventoryEquipInfoCharacter[i] < 3)
+                    if (inventoryEquipInfoCharacter[i] < MapInfo.CharacterMax)
                     {
                         equipImageListCharacter[i].sprite = characterSprite[inventoryEquipInfoCharacter[i]];
                         equipImageListCharacter[i].gameObject.SetActive(true);
@@ -173,7 +173,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
 
                         // Lights up the matching catalog entry so the catalog shows what is
                         // already equipped.
-                        for (int j = 0; j < 3; j++)
+                        for (int j = 0; j < MapInfo.CharacterMax; j++)
                         {
                             if (j == inventoryEquipInfoCharacter[i])
                             {
@@ -227,7 +227,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
 
                 if (inventoryEquipInfoBlock[i] != (ObscuredInt)(-1))
                 {
-                    if (inventoryEquipInfoBlock[i] < 32)
+                    if (inventoryEquipInfoBlock[i] < MapInfo.BlockMax)
                     {
                         equipImageListBlock[i].sprite = blockSprite[inventoryEquipInfoBlock[i]];
                         equipImageListBlock[i].gameObject.SetActive(true);
@@ -236,7 +236,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                         equipCostTextListBlock[i].text = MapInfo.Instance.blockCost.ToString();
                         equipCostTextListBlock[i].gameObject.SetActive(true);
 
-                        for (int j = 0; j < 32; j++)
+                        for (int j = 0; j < MapInfo.BlockMax; j++)
                         {
                             if (j == inventoryEquipInfoBlock[i])
                             {
@@ -290,14 +290,14 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
 
                 if (inventoryEquipInfoTrigger[i] != (ObscuredInt)(-1))
                 {
-                    if (inventoryEquipInfoTrigger[i] < 22)
+                    if (inventoryEquipInfoTrigger[i] < MapInfo.TriggerMax)
                     {
                         equipImageListTrigger[i].sprite = triggerSprite[inventoryEquipInfoTrigger[i]];
                         equipImageListTrigger[i].gameObject.SetActive(true);
                         equipCostTextListTrigger[i].text = MapInfo.Instance.triggerCost[inventoryEquipInfoTrigger[i]].ToString();
                         equipCostTextListTrigger[i].gameObject.SetActive(true);
 
-                        for (int j = 0; j < 22; j++)
+                        for (int j = 0; j < MapInfo.TriggerMax; j++)
                         {
                             if (j == inventoryEquipInfoTrigger[i])
                             {
@@ -395,9 +395,9 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                 equipCostTextListCharacter[j].text = string.Empty;
                 equipCostTextListCharacter[j].gameObject.SetActive(false);
 
-                if (temp < 3)
+                if (temp < MapInfo.CharacterMax)
                 {
-                    for (int k = 0; k < 3; k++)
+                    for (int k = 0; k < MapInfo.CharacterMax; k++)
                     {
                         if (k == temp)
                         {
@@ -430,7 +430,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
         // rewrites the unchanged save.
         int sameImageCount = 0;
         
-        if (i < 3)
+        if (i < MapInfo.CharacterMax)
         {
             for (int j = 0; j < EquipMaxCharacter; j++)
             {
@@ -450,7 +450,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                     equipCostTextListCharacter[j].text = MapInfo.Instance.characterCost[i].ToString();
                     equipCostTextListCharacter[j].gameObject.SetActive(true);
                     
-                    for (int k = 0; k < 3; k++)
+                    for (int k = 0; k < MapInfo.CharacterMax; k++)
                     {
                         if (k == i)
                         {
@@ -534,9 +534,9 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                 equipCostTextListBlock[j].text = string.Empty;
                 equipCostTextListBlock[j].gameObject.SetActive(false);
 
-                if (temp < 32)
+                if (temp < MapInfo.BlockMax)
                 {
-                    for (int k = 0; k < 32; k++)
+                    for (int k = 0; k < MapInfo.BlockMax; k++)
                     {
                         if (k == temp)
                         {
@@ -563,7 +563,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
         // Equals EquipMaxBlock only when all four slots were occupied during the scan.
         int sameImageCount = 0;
         
-        if (i < 32)
+        if (i < MapInfo.BlockMax)
         {
             for (int j = 0; j < EquipMaxBlock; j++)
             {
@@ -583,7 +583,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                     equipCostTextListBlock[j].text = MapInfo.Instance.blockCost.ToString();
                     equipCostTextListBlock[j].gameObject.SetActive(true);
                     
-                    for (int k = 0; k < 32; k++)
+                    for (int k = 0; k < MapInfo.BlockMax; k++)
                     {
                         if (k == i)
                         {
@@ -658,9 +658,9 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                 equipCostTextListTrigger[j].text = string.Empty;
                 equipCostTextListTrigger[j].gameObject.SetActive(false);
 
-                if (temp < 22)
+                if (temp < MapInfo.TriggerMax)
                 {
-                    for (int k = 0; k < 22; k++)
+                    for (int k = 0; k < MapInfo.TriggerMax; k++)
                     {
                         if (k == temp)
                         {
@@ -687,7 +687,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
         // Equals EquipMaxTrigger only when all six slots were occupied during the scan.
         int sameImageCount = 0;
         
-        if (i < 22)
+        if (i < MapInfo.TriggerMax)
         {
             for (int j = 0; j < EquipMaxTrigger; j++)
             {
@@ -707,7 +707,7 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                     equipCostTextListTrigger[j].text = MapInfo.Instance.triggerCost[i].ToString();
                     equipCostTextListTrigger[j].gameObject.SetActive(true);
                     
-                    for (int k = 0; k < 22; k++)
+                    for (int k = 0; k < MapInfo.TriggerMax; k++)
                     {
                         if (k == i)
                         {
@@ -788,9 +788,9 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                 equipCostTextListCharacter[i].text = string.Empty;
                 equipCostTextListCharacter[i].gameObject.SetActive(false);
 
-                if (temp < 3)
+                if (temp < MapInfo.CharacterMax)
                 {
-                    for (int k = 0; k < 3; k++)
+                    for (int k = 0; k < MapInfo.CharacterMax; k++)
                     {
                         if (k == temp)
                         {
@@ -853,9 +853,9 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                 equipCostTextListBlock[i].text = string.Empty;
                 equipCostTextListBlock[i].gameObject.SetActive(false);
 
-                if (temp < 32)
+                if (temp < MapInfo.BlockMax)
                 {
-                    for (int k = 0; k < 32; k++)
+                    for (int k = 0; k < MapInfo.BlockMax; k++)
                     {
                         if (k == temp)
                         {
@@ -915,9 +915,9 @@ public class MapEditorInventory : Singleton<MapEditorInventory>
                 equipCostTextListTrigger[i].text = string.Empty;
                 equipCostTextListTrigger[i].gameObject.SetActive(false);
 
-                if (temp < 22)
+                if (temp < MapInfo.TriggerMax)
                 {
-                    for (int k = 0; k < 22; k++)
+                    for (int k = 0; k < MapInfo.TriggerMax; k++)
                     {
                         if (k == temp)
                         {
