@@ -401,7 +401,7 @@ public static partial class Scenes
         mapInfo.erasePropertyObj = Prefab<Property>("EraseProperty", "EraseProperty").gameObject;
         mapInfo.erasePropertyButtonObj = Button<ErasePropertyButton>("ErasePropertyButton");
         var goalRoot = Go("Goal", prefabs.transform);
-        var gate = Prefab<Goal>("Goal", "Goal", 2, 4);
+        var gate = Prefab<Goal>("Gate", "Goal", 2, 4);
         gate.transform.SetParent(goalRoot.transform);
         gate.gate = Go("Gate", gate.transform);
         gate.goalParticle = Child<ParticleSystem>(gate, "GoalParticle");

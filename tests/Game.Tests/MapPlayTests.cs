@@ -189,6 +189,14 @@ public class MapPlayTests : IDisposable
     }
 
     [Fact]
+    public void TheHeroOnTheGoalButtonOpensTheGoalGate()
+    {
+        Play(Floors("3 5", "5 5", "7 5", "9 5") + ";Goal_9,1,5_0,270,0;GoalButton_5,1,5;Mongdang_3,1,5_0,90,0");
+        Tap(5, 5, 6);
+        Assert.True(UnityEngine.Object.FindObjectOfType<Goal>().goalEnabled);
+    }
+
+    [Fact]
     public void SlowTileHalvesTheStepsAndDropTileFallsWithTheHero()
     {
         Play(Floors("3 5", "7 5") + ";SlowTile_5,0,5;DropTile_9,0,5_1;Mongdang_3,1,5_0,90,0");
