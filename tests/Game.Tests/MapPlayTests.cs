@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -373,12 +372,7 @@ public class MapPlayTests : IDisposable
     {
         Play(Floors("3 5", "5 5", "7 5", "9 5") + ";" + tag + "_9,1,5_0,270,0;Mongdang_3,1,5_0,90,0");
         At(7, 5).SetNodeType(NodeType.WaterFloor);
-        var output = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { Tap(5, 5, 2); }
-        finally { Console.SetOut(output); }
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", Run.Output(() => Tap(5, 5, 2)));
         Assert.Equal(PenguinStateType.Targetting, GameObject.FindWithTag(tag).GetComponent<Penguin>().curState);
     }
 

@@ -22,6 +22,17 @@ static class Run
         Start("000_Initialization", 1f);
     }
 
+    // What the program writes to the console while the action runs.
+    public static string Output(Action action)
+    {
+        var output = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(output); }
+        return log.ToString();
+    }
+
     // MapPlay plays the map User holds; the services an earlier scene keeps are made here.
     public static void MapPlay(string map)
     {
