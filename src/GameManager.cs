@@ -2323,28 +2323,23 @@ public class GameManager : Singleton<GameManager> {
                 {
                     case CountryCode.Korea:
                         savePointNoticeText.text = "< 네트워크 연결을 확인하세요 >";
-                        if(_solutionNoticeText != null)
-                            _solutionNoticeText.text = "< 네트워크 연결을 확인하세요 >";
                         break;
 
                     case CountryCode.Japan:
                         savePointNoticeText.text = "< ネットワーク接続を確認してください >";
-                        if(_solutionNoticeText != null)
-                            _solutionNoticeText.text = "< ネットワーク接続を確認してください >";
                         break;
                         
                     case CountryCode.China:
                         savePointNoticeText.text = "< 請檢查您的網絡連接 >";
-                        if(_solutionNoticeText != null)
-                            _solutionNoticeText.text = "< 請檢查您的網絡連接 >";
                         break;
 
                     default:
                         savePointNoticeText.text = "< Please check your network connection >";
-                        if(_solutionNoticeText != null)
-                            _solutionNoticeText.text = "< Please check your network connection >";
                         break;
                 }
+                // The solution popup, where the scene has one, shows the same notice.
+                if(_solutionNoticeText != null)
+                    _solutionNoticeText.text = savePointNoticeText.text;
                 
                 if(savePointPopUp != null)
                 {
