@@ -156,9 +156,9 @@ public class AchievementManager
         else if ( usePen >= 30 )
         {
             if (Social.localUser.authenticated == true)
-                if ( GooglePlayGameManager.Instance.LoadAchievement("ACHIEVEMENT_ID_CQ").IsUnlocked == false)
+                if ( GooglePlayGameManager.Instance.LoadAchievement("ACHIEVEMENT_ID_CA").IsUnlocked == false)
                 {
-                    GooglePlayGameManager.Instance.AchievementReportProgress("ACHIEVEMENT_ID_CQ", 100);
+                    GooglePlayGameManager.Instance.AchievementReportProgress("ACHIEVEMENT_ID_CA", 100);
                     GooglePlayGameManager.Instance.AchievementReportProgress("ACHIEVEMENT_ID_CQ", 0);
                 }
                 else if (usePen < 30)
