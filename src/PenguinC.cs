@@ -486,8 +486,12 @@ public class PenguinC : Penguin
         // 알맞은 목표 노드 추출
         if (_patrolPositions.Count == 0)
         {
-            // If surroundNode was empty, movableNode is empty too. Random.Range(0, 0) then returns
-            // 0 and the indexer throws.
+            // If surroundNode was empty, movableNode is empty too: with no tile to wander to, the
+            // penguin stays where it is.
+            if (movableNode.Count == 0)
+            {
+                yield break;
+            }
             goalNode = movableNode[Random.Range(0, movableNode.Count)];
         }
         else

@@ -463,7 +463,12 @@ public class PenguinAB : Penguin
 		if (this._patrolPositions.Count == 0)
 		{
 			// Random.Range with ints excludes its upper bound, so any index from 0 to Count-1 can
-			// come out. If surroundNode is empty, movableNode is too and this indexing throws.
+			// come out. If surroundNode is empty, movableNode is too: with no tile to wander to,
+			// the penguin stays where it is.
+			if (this.movableNode.Count == 0)
+			{
+				yield break;
+			}
 			this.goalNode = movableNode[UnityEngine.Random.Range(0, this.movableNode.Count)];
 		}
 		else if (this._patrolPositions.Count > 0 && this.goalNode == null)

@@ -366,6 +366,15 @@ public class MapPlayTests : IDisposable
     }
 
     [Theory]
+    [InlineData("PenguinA")]
+    [InlineData("PenguinC")]
+    public void AWanderingPenguinWithNoTileInReachStandsWithoutAnError(string tag)
+    {
+        // On a jumping block its own tile is no goal either.
+        Assert.DoesNotContain("Exception", Run.Output(() => Play(Floors("21 21") + ";JumpingBlock_9,0,5;" + tag + "_9,1,5_0,90,0;Mongdang_21,1,21_0,0,0")));
+    }
+
+    [Theory]
     [InlineData("PenguinB")]
     [InlineData("PenguinC")]
     public void AChasingPenguinWaitsBeforeAnInkedTileItCannotStepOn(string tag)
