@@ -912,7 +912,8 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
     {
         StartCoroutine(EnterRandomMapCoroutine(number));
     }
-    IEnumerator EnterRandomMapCoroutine(ObscuredInt number)
+    // A map already on a card is asked for again, up to 10 times; then the card keeps what it shows.
+    IEnumerator EnterRandomMapCoroutine(ObscuredInt number, int retry = 0)
     {
         Singleton<Cloud>.Instance.isIndicator += 1;
 
@@ -982,9 +983,9 @@ public class ServerInterface_Secure : Singleton<ServerInterface_Secure> {
                     yield return Singleton<IntroManager>.Instance.StartCoroutine("TakeRandomThumbnail", number);
                     yield return StartCoroutine("CallRandomVoteInfoCoroutine", number);
                 }
-                else
+                else if (retry < 10)
                 {
-                    StartCoroutine(EnterRandomMapCoroutine(number));
+                    StartCoroutine(EnterRandomMapCoroutine(number, retry + 1));
                 }
             }
         }

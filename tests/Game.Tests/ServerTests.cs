@@ -116,6 +116,17 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
+    public void RandomCardsStopAskingWhenThePoolHoldsNoOtherMap()
+    {
+        Register("Pebble");
+        Login();
+        server.EnterRandomMap(0);
+        server.EnterRandomMap(1);
+        Engine.Run(5f);
+        Assert.Equal(0, Singleton<Cloud>.Instance.isIndicator);
+    }
+
+    [Fact]
     public void StageProgressAndAchievementsComeBackAtTheNextLogin()
     {
         string uid = Login();
